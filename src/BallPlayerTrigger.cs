@@ -15,7 +15,7 @@ public class BallPlayerTrigger : BallPlayer {
 		 
 		if (bot) { 
 			playBoom ();
-			bot.SetDamage (Damage, 0); 
+			bot.SetDamage (Type, Damage, 0); 
 		}
 	}
 	 

@@ -61,7 +61,7 @@ public class TowerControl : MonoBehaviour
 		// 공격준비
 
 		if (_isAttacking == false && 
-			_target && _targetCtr.IsDead == false && _targetCtr.IsSneak == false &&
+			_target && _targetCtr.IsDead == false && !(_target == GameScene.Player && GameScene.PlayerSkl.IsSneak) &&
 			Vector3.Distance(_target.position, thisTransform.position) <= AttackRng) {
 				
 			// Set before the coroutines start so Update does not launch a second shot during the
