@@ -1,0 +1,100 @@
+// What the Unity player does for the game's scripts: it loads the scene list, starts at
+// LoadingScene, steps frames and turns typed commands into the player's touches.
+using System;
+using System.Globalization;
+using System.IO;
+using System.Linq;
+using UnityEngine;
+
+public static class GameHost
+{
+	public static bool Quit { get { return Engine.QuitRequested; } }
+
+	// Starts the game at LoadingScene with the save kept at savePath.
+	public static void Boot(string savePath)
+	{
+		PlayerPrefs.FilePath = savePath;
+		Resources.Root = FindResources();
+		Scenes.Register();
+		Engine.Start("LoadingScene");
+	}
+
+	static string FindResources()
+	{
+		for (string dir = Directory.GetCurrentDirectory(); dir != null; dir = Path.GetDirectoryName(dir))
+			if (Directory.Exists(Path.Combine(dir, "Resources")) && Directory.Exists(Path.Combine(dir, "host"))) return Path.Combine(dir, "Resources");
+		for (string dir = AppContext.BaseDirectory; dir != null; dir = Path.GetDirectoryName(dir))
+			if (Directory.Exists(Path.Combine(dir, "Resources")) && Directory.Exists(Path.Combine(dir, "host"))) return Path.Combine(dir, "Resources");
+		return "Resources";
+	}
+
+	// One command; returns what it prints (empty for most).
+	public static string Execute(string line)
+	{
+		string[] w = line.Trim().Split((char[])null, StringSplitOptions.RemoveEmptyEntries);
+		if (w.Length == 0 || w[0].StartsWith("#")) return "";
+		var inv = CultureInfo.InvariantCulture;
+		switch (w[0])
+		{
+			case "wait":
+				Engine.Run(float.Parse(w[1], inv));
+				return "";
+			case "show":
+				return Show(Rest(line, 1));
+			case "tap":
+				return Tap(w[1], w[2], w.Length > 3 ? Rest(line, 3) : null);
+			case "drag":
+				GameObject stick = GameObject.Find(w[1]);
+				stick.transform.localPosition = new Vector3(float.Parse(w[2], inv), float.Parse(w[3], inv), 0);
+				Engine.Step();
+				return "";
+			case "key":
+				Engine.PressKey((KeyCode)Enum.Parse(typeof(KeyCode), w[1]));
+				Engine.Step();
+				return "";
+			case "pause":
+			case "resume":
+				Engine.ApplicationPause(w[0] == "pause");
+				Engine.Step();
+				return "";
+			case "quit":
+				Engine.ApplicationQuit();
+				return "";
+			default:
+				return "unknown command: " + w[0];
+		}
+	}
+
+	static string Rest(string line, int words)
+	{
+		string s = line.Trim();
+		for (int i = 0; i < words; i++) s = s.Substring(s.IndexOfAny(new[] { ' ', '\t' })).TrimStart();
+		return s;
+	}
+
+	// What an NGUI button does when touched: sends the handler to the object, with the button.
+	static string Tap(string objectPath, string handler, string buttonPath)
+	{
+		GameObject target = Engine.Lookup(objectPath);
+		if (target == null) return "no object " + objectPath;
+		GameObject button = buttonPath == null ? null : GameObject.Find(buttonPath) ?? Engine.Lookup(buttonPath);
+		if (buttonPath != null && button == null) return "no button " + buttonPath;
+		if (button != null) target.SendMessage(handler, button);
+		else target.SendMessage(handler);
+		Engine.Step();
+		return "";
+	}
+
+	// A label's text, a sprite's name, or the active state; "scene" is the loaded scene's name.
+	static string Show(string path)
+	{
+		if (path == "scene") return "scene: " + Application.loadedLevelName;
+		GameObject go = Engine.Lookup(path) ?? GameObject.Find(path);
+		if (go == null) return path + ": missing";
+		UILabel label = go.GetComponents<UILabel>().FirstOrDefault();
+		if (label != null) return path + ": " + label.text;
+		UISprite sprite = go.GetComponents<UISprite>().FirstOrDefault();
+		if (sprite != null) return path + ": " + sprite.spriteName;
+		return path + ": " + (go.activeInHierarchy ? "active" : "inactive");
+	}
+}
