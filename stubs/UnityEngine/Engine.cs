@@ -65,8 +65,7 @@ namespace UnityEngine
 			time += deltaTime;
 			FrameCount++;
 
-			foreach (MonoBehaviour mb in Behaviours())
-				if (!mb.started && mb.enabledField && !mb.destroyed && mb.gameObject.activeInHierarchy) { mb.started = true; Call(mb, "Start"); }
+			RunStarts();
 			foreach (Component c in Live())
 			{
 				if (c is MonoBehaviour mb) { if (mb.started && mb.enabledField && Alive(mb)) Call(mb, "Update"); }
@@ -81,8 +80,16 @@ namespace UnityEngine
 				foreach (MonoBehaviour mb in Behaviours()) if (mb.enabledField && Alive(mb)) Call(mb, "OnGUI");
 				keyUp = null;
 			}
+			// Objects made during this frame start before their first physics step.
+			RunStarts();
 			Triggers();
 			EndOfFrame();
+		}
+
+		static void RunStarts()
+		{
+			foreach (MonoBehaviour mb in Behaviours())
+				if (!mb.started && mb.enabledField && !mb.destroyed && mb.gameObject.activeInHierarchy) { mb.started = true; Call(mb, "Start"); }
 		}
 
 		public static void Run(float seconds)

@@ -30,8 +30,8 @@ namespace UnityEngine
 			_transform = new Transform();
 			_transform.gameObject = this;
 			components.Add(_transform);
+			awake = register;
 			Engine.Register(this);
-			if (register) awake = true;
 		}
 
 		public Transform transform { get { return _transform; } }

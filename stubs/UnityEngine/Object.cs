@@ -53,7 +53,7 @@ namespace UnityEngine
 			copy.transform.localRotation = src.transform.rotation;
 			if (place != null) place(copy);
 			foreach (var pair in map)
-				if (pair.Key is Component) CopyFields((Component)pair.Key, (Component)pair.Value, map);
+				if (pair.Key is Component && !(pair.Key is Transform)) CopyFields((Component)pair.Key, (Component)pair.Value, map);
 			Engine.Awaken(copy);
 			return original is GameObject ? copy : map[original];
 		}
