@@ -6,7 +6,8 @@
 // the child a/b the current object ("[]" the root); "@ tag=x layer=n active=false position=x,y,z
 // rotation=x,y,z scale=x,y,z" sets the current object; "#" starts a comment. Values: numbers, true/false,
 // enum names, words or "quoted text", vectors and colours as comma lists, arrays as a|b|c, res:path
-// (another resource) and obj:a/b (an object of this prefab, or its component of the field's type).
+// (another resource), obj:a/b (an object of this prefab, or its component of the field's type), and a
+// plain word for an asset field (an animation clip, ...) names a blank asset.
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -142,6 +143,9 @@ namespace UnityEngine
 			if (value.StartsWith("res:")) return Cast(Load(value.Substring(4)), type);
 			if (value.StartsWith("obj:")) return Cast(root.transform.Find(value.Substring(4)).gameObject, type);
 			if (type == typeof(string)) return value;
+			// An animation clip or other asset the prefab names: a blank one of that name.
+			if (typeof(Object).IsAssignableFrom(type) && !typeof(Component).IsAssignableFrom(type) && type != typeof(GameObject))
+				return Activator.CreateInstance(type, true) is Object asset ? Named(asset, value) : null;
 			if (type == typeof(bool)) return bool.Parse(value);
 			if (type.IsEnum) return Enum.Parse(type, value);
 			if (type.IsPrimitive) return Convert.ChangeType(value, type, inv);
@@ -151,6 +155,8 @@ namespace UnityEngine
 			if (type == typeof(Color)) return new Color(n[0], n[1], n[2], n.Length > 3 ? n[3] : 1);
 			throw new FormatException("Cannot read a " + type.Name + " from '" + value + "'");
 		}
+
+		static Object Named(Object o, string name) { o.name = name; return o; }
 
 		static object Cast(Object o, Type type)
 		{
