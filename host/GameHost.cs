@@ -44,8 +44,11 @@ public static class GameHost
 			case "tap":
 				return Tap(w[1], w[2], w.Length > 3 ? Rest(line, 3) : null);
 			case "drag":
-				GameObject stick = GameObject.Find(w[1]);
-				stick.transform.localPosition = new Vector3(float.Parse(w[2], inv), float.Parse(w[3], inv), 0);
+				// The path may hold spaces ("UI Root (2D)/..."): X and Y are the last two words.
+				string stickPath = line.Trim();
+				for (int i = 0; i < 2; i++) stickPath = stickPath.Substring(0, stickPath.LastIndexOfAny(new[] { ' ', '\t' })).TrimEnd();
+				GameObject stick = GameObject.Find(Rest(stickPath, 1));
+				stick.transform.localPosition = new Vector3(float.Parse(w[w.Length - 2], inv), float.Parse(w[w.Length - 1], inv), 0);
 				Engine.Step();
 				return "";
 			case "key":
@@ -73,28 +76,39 @@ public static class GameHost
 	}
 
 	// What an NGUI button does when touched: sends the handler to the object, with the button.
+	// A check box sends its new state instead: "true" or "false" in place of the button.
 	static string Tap(string objectPath, string handler, string buttonPath)
 	{
 		GameObject target = Engine.Lookup(objectPath);
 		if (target == null) return "no object " + objectPath;
+		if (buttonPath == "true" || buttonPath == "false")
+		{
+			target.SendMessage(handler, buttonPath == "true");
+			Engine.Step();
+			return "";
+		}
 		GameObject button = buttonPath == null ? null : GameObject.Find(buttonPath) ?? Engine.Lookup(buttonPath);
 		if (buttonPath != null && button == null) return "no button " + buttonPath;
+		// A button whose collider is off takes no touch.
+		Collider collider = button != null ? button.GetComponent<Collider>() : null;
+		if (collider != null && !collider.enabled) return "button off: " + buttonPath;
 		if (button != null) target.SendMessage(handler, button);
 		else target.SendMessage(handler);
 		Engine.Step();
 		return "";
 	}
 
-	// A label's text, a sprite's name, or the active state; "scene" is the loaded scene's name.
+	// A label's text, a sprite's name (either marked when the widget is off), or the active state;
+	// "scene" is the loaded scene's name.
 	static string Show(string path)
 	{
 		if (path == "scene") return "scene: " + Application.loadedLevelName;
 		GameObject go = Engine.Lookup(path) ?? GameObject.Find(path);
 		if (go == null) return path + ": missing";
 		UILabel label = go.GetComponents<UILabel>().FirstOrDefault();
-		if (label != null) return path + ": " + label.text;
+		if (label != null) return path + ": " + label.text + (label.enabled ? "" : " (hidden)");
 		UISprite sprite = go.GetComponents<UISprite>().FirstOrDefault();
-		if (sprite != null) return path + ": " + sprite.spriteName;
+		if (sprite != null) return path + ": " + sprite.spriteName + (sprite.enabled ? "" : " (hidden)");
 		return path + ": " + (go.activeInHierarchy ? "active" : "inactive");
 	}
 }

@@ -184,6 +184,22 @@ public class UpgradeScene : MonoBehaviour
 		if (_heroModel) _heroModel.SetActive(_heroShown);
 		if (_heroShown) refreshHero(WBSecurity.GetBoolean(_selectPlayer));
 		else PlayerLock.SetActive(false);
+		
+		if (menu == eMenu.rankLocal) refreshRank();
+	}
+	
+	// One row a run of the local top list: hero icon, score, level, glyph average, map.
+	private void refreshRank()
+	{
+		int[] _rank;
+		for (int i = 0; (_rank = WBData.GetRank(i)) != null; i++) {
+			Transform _row = GameObject.Find(ANCHOR + "DragPanel/RankLocal/RankPanel/Grid/Rank" + (i+1)).transform;
+			_row.Find("IMG_Hero").GetComponent<UISprite>().spriteName = Character.GetPlayerIconFileName((Character.ePlayer)_rank[0]);
+			_row.Find("LABEL_Score").GetComponent<UILabel>().text = _rank[1].ToString();
+			_row.Find("LABEL_Level").GetComponent<UILabel>().text = "LV. " + (_rank[2]+1);
+			_row.Find("LABEL_GiAvr").GetComponent<UILabel>().text = _rank[3] > 0 ? "+" + _rank[3] : string.Empty;
+			_row.Find("LABEL_Map").GetComponent<UILabel>().text = WBLanguage.GetMapName(_rank[4]);
+		}
 	}
 	
 	public eMenu GetMenuSelect()

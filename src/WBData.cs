@@ -347,6 +347,17 @@ public static class WBData
 		return order;
 	}
 	
+	/// <summary>
+	/// Row "order" of the local top list as { hero, score, level, glyph average, map }, or null
+	/// past its end.
+	/// </summary>
+	public static int[] GetRank(int order)
+	{
+		if (order >= _rank.Count) return null;
+		RankEntry r = _rank[order];
+		return new int[] { r.player, r.score, r.level, r.glyph, r.map };
+	}
+	
 	// "Rank" holds one entry per ';': hero, score, level, glyph average, map.
 	public static void RankSave()
 	{
