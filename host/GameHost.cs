@@ -41,6 +41,8 @@ public static class GameHost
 				return "";
 			case "show":
 				return Show(Rest(line, 1));
+			case "where":
+				return Where(Rest(line, 1));
 			case "tap":
 				return Tap(w[1], w[2], w.Length > 3 ? Rest(line, 3) : null);
 			case "drag":
@@ -89,13 +91,24 @@ public static class GameHost
 		}
 		GameObject button = buttonPath == null ? null : GameObject.Find(buttonPath) ?? Engine.Lookup(buttonPath);
 		if (buttonPath != null && button == null) return "no button " + buttonPath;
-		// A button whose collider is off takes no touch.
+		// A button that is not shown (it or a parent inactive) takes no touch, nor does one whose collider is off.
+		if (button != null && !button.activeInHierarchy) return "button hidden: " + buttonPath;
 		Collider collider = button != null ? button.GetComponent<Collider>() : null;
 		if (collider != null && !collider.enabled) return "button off: " + buttonPath;
 		if (button != null) target.SendMessage(handler, button);
 		else target.SendMessage(handler);
 		Engine.Step();
 		return "";
+	}
+
+	// Where an object is on screen: its world position and scale, and how full a filled sprite (a bar) is.
+	static string Where(string path)
+	{
+		GameObject go = Engine.Lookup(path) ?? GameObject.Find(path);
+		if (go == null) return path + ": missing";
+		UIFilledSprite bar = go.GetComponents<UIFilledSprite>().FirstOrDefault();
+		return path + ": at " + go.transform.position + " scale " + go.transform.localScale
+			+ (bar != null ? " fill " + bar.fillAmount.ToString("0.00", CultureInfo.InvariantCulture) : "");
 	}
 
 	// A label's text, a sprite's name (either marked when the widget is off), or the active state;

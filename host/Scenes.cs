@@ -58,6 +58,15 @@ public static class Scenes
 		camera.transform.localRotation = Quaternion.Euler(55, 0, 0);
 		camera.AddComponent<Camera>();
 
+		// A map piece south of the hero's start that turns see-through while it stands between the
+		// camera and the hero (a hero about 3 units north of it).
+		var pillar = new GameObject("Pillar") { tag = "mapTrans" };
+		pillar.transform.position = new Vector3(0, 0, -10);
+		BoxCollider pillarBox = pillar.AddComponent<BoxCollider>();
+		pillarBox.center = new Vector3(0, 3, 0);
+		pillarBox.size = new Vector3(2, 6, 2);
+		pillar.AddComponent<MeshRenderer>().material.shader = Shader.Find("Mobile/VertexLit");
+
 		var enemies = new GameObject("ObjectPoolEnemy").AddComponent<ObjectPoolEnemy>();
 		enemies.objectPrefabs = Enum.GetValues(typeof(Character.eEnemy)).Cast<Character.eEnemy>().Distinct()
 			.Select(e => (GameObject)Resources.Load("_enemy/" + Character.GetEnemyTypeName(e))).ToArray();

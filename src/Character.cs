@@ -233,13 +233,14 @@ public class Character
 
 	#region battle set-up
 	/// <summary>
-	/// First call of a battle: clears what the last battle left (enemy level, item drop rates).
+	/// First call of a battle: clears what the last battle left (enemy level, item drop rates, magnet).
 	/// </summary>
 	public static void SetMapType()
 	{
 		EnemyLevel = 0;
 		GoldDropRate = 0;
 		ItemDropRate = 0;
+		DropItemControl.UseMagnet = false;
 	}
 
 	/// <summary>

@@ -548,7 +548,7 @@ public class GameScene : MonoBehaviour {
 		// If rand is above dropGoldProb it becomes gold, and only on odd rolls, so about half of
 		// those rolls. The top seventh of that range becomes the large gold, worth 5 times as
 		// much. For example, with dropGoldProb 65, large gold needs rand > 95.
-		int dropGoldProb = 100 - WBLanguage.GI_UTILITY0[0] + Character.GoldDropRate;
+		int dropGoldProb = 100 - WBLanguage.GI_UTILITY0[0] - Character.GoldDropRate;
 		if (rand > dropGoldProb) {
 			if (rand % 2 == 0) return;
 			
@@ -771,6 +771,11 @@ public class GameScene : MonoBehaviour {
 			makeWaveEnemy();
 		}
 		return false;
+	}
+	
+	private IEnumerator startCheckEnemy(float delayTime) {
+		yield return new WaitForSeconds(delayTime);
+		StartCoroutine("checkEnemy", 0.55f);
 	}
 	
 	/// <summary>
@@ -1479,8 +1484,8 @@ public class GameScene : MonoBehaviour {
 
 	/// <summary>
 	/// Routes every results and pause button. The Confirm button opens the quit dialog, and Resume
-	/// inside that dialog only fades it. Any other button restores time first. It then either
-	/// resumes with the 1 s pause exit or leaves the scene. IsQuitting blocks a second leave.
+	/// inside that dialog only fades it. Resume restores time through the 1 s pause exit; any other
+	/// button restores it at once and leaves the scene. IsQuitting blocks a second leave.
 	/// </summary>
 	public void OnUpNextScene(GameObject pGo) {
 		if (IsQuitting) return;
@@ -1498,8 +1503,6 @@ public class GameScene : MonoBehaviour {
 			WBUtil.SetAlphaTween(_winConfirm, 1, 0, 0, 0.25f);
 		}
 		else {
-			Time.timeScale = 1f;
-			
 			if (pGo.name.Contains("Resume")) {
 				GameSound.Play(GameSound.eType.abilSelect);
 				_pauseTime = Time.realtimeSinceStartup + 1f;
@@ -1508,6 +1511,7 @@ public class GameScene : MonoBehaviour {
 				_pauseExit = true;
 			}
 			else {
+				Time.timeScale = 1f;
 				if (pGo.name.Contains("Right")) {
 					if (Character.GameMode == Character.eGameMode.basic) {
 						UpgradeScene.StartMenu = UpgradeScene.eMenu.rankLocal;

@@ -223,6 +223,10 @@ public class PlayerControl : CharacterControl
 			for (int i = 1; i <= 3; i++)
 				panel.Find("BTN_Sk" + i).gameObject.SetActive(false);
 		}
+
+		// The dark hero's imp pet goes with it for the whole battle; StopSkillAll removes it.
+		if (_skill is SkillAlienDark)
+			((SkillAlienDark)_skill).Imp();
 	}
 
 	/// <summary>
@@ -298,6 +302,10 @@ public class PlayerControl : CharacterControl
 	private Vector3 followMove()
 	{
 		Transform leader = GameScene.Player;
+		// In the frame of a swap the new leader's old PartyControl, destroyed at the frame's end,
+		// still runs once.
+		if (leader == thisTransform)
+			return Vector3.zero;
 		int leaderTag = int.Parse(leader.tag);
 		int myTag = int.Parse(thisTransform.tag);
 		int order = myTag < leaderTag ? myTag : myTag - 1;

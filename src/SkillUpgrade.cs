@@ -934,6 +934,7 @@ public class SkillUpgrade : MonoBehaviour
 				Character.setItem(item, btn, out gold, out drop, out exploration);
 				Character.GoldDropRate = gold;
 				Character.ItemDropRate = drop;
+				DropItemControl.UseMagnet = exploration > 0;
 				
 				break;
 		}
