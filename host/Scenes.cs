@@ -44,6 +44,10 @@ public static class Scenes
 		scene.AddComponent<global::GameScene>();
 		scene.AddComponent<SkillUpgrade>();
 		Callback("UI Root (2D)/Camera/Panel/AnchorCenter/WIN_Info/IMG_XpBar", scene, "ActionXp");
+		// The quit dialog's fade calls back when it ends; after its Resume the dialog shuts.
+		TweenAlpha confirmFade = GameObject.Find("UI Root (2D)/Camera/Panel/AnchorCenter/WIN_Confirm").GetComponent<TweenAlpha>();
+		confirmFade.eventReceiver = scene;
+		confirmFade.callWhenFinished = "CloseWinConfirm";
 		GameObject.Find("UI Root (2D)/Camera/Panel/AnchorCenter/WIN_Reward/Round").AddComponent<ObjectRotate>().enabled = false;
 
 		var sound = new GameObject("GameSound");

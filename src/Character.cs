@@ -233,7 +233,8 @@ public class Character
 
 	#region battle set-up
 	/// <summary>
-	/// First call of a battle: clears what the last battle left (enemy level, item drop rates, magnet).
+	/// First call of a battle: clears what the last battle left (enemy level, the perks' drop rates,
+	/// magnet and cool-down cut).
 	/// </summary>
 	public static void SetMapType()
 	{
@@ -241,6 +242,7 @@ public class Character
 		GoldDropRate = 0;
 		ItemDropRate = 0;
 		DropItemControl.UseMagnet = false;
+		SkillUpgrade.ItemUpCoolDown = 0;
 	}
 
 	/// <summary>

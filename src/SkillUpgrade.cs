@@ -786,7 +786,7 @@ public class SkillUpgrade : MonoBehaviour
 				// party. The loop stops at the hero's entry.
 				for (int i=0; i<GameScene.ArrPartyNum.Length; i++)
 				{
-					if (GameScene.ArrPartyNum[i]==-1)
+					if (GameScene.ArrPartyNum[i]==-1 && System.Array.IndexOf(GameScene.ArrPartyNum, (int)GameScene.PlayerCtr.Type) < 0)
 					{
 						GameScene.ArrPartyNum[i] = (int)GameScene.PlayerCtr.Type;
 					}

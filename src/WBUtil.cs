@@ -136,15 +136,18 @@ public static class WBUtil
 	//==============================================
 	//	tweens
 	//==============================================
-	// Sets the alpha of every widget under go to from at once, then to "to" after delay over duration.
+	// Sets the alpha of every widget under go to from at once, then to "to" after delay over duration;
+	// the object's TweenAlpha keeps the callback a scene set on it (WIN_Confirm closes itself so).
 	public static void SetAlphaTween(GameObject go, float from, float to, float delay, float duration)
 	{
-		AlphaTween tween = go.GetComponent<AlphaTween>();
-		if (!tween) tween = go.AddComponent<AlphaTween>();
-		tween.To = from;
-		tween.Begin(0f, 0f);
-		tween.To = to;
-		tween.Begin(delay, duration);
+		TweenAlpha tween = go.GetComponent<TweenAlpha>();
+		if (!tween) tween = go.AddComponent<TweenAlpha>();
+		tween.from = from;
+		tween.to = to;
+		tween.delay = delay;
+		tween.duration = duration;
+		tween.Reset();
+		tween.Play(true);
 	}
 	
 	// Tints every widget under go; -1 takes the default, 0 / 0 applies at once. A null go is ignored.
@@ -245,16 +248,6 @@ public static class WBUtil
 		protected override Color step(Color c, float share)
 		{
 			return new Color(c.r + (To.r - c.r) * share, c.g + (To.g - c.g) * share, c.b + (To.b - c.b) * share, c.a);
-		}
-	}
-	
-	private class AlphaTween : WidgetTween
-	{
-		public float To;
-		
-		protected override Color step(Color c, float share)
-		{
-			return new Color(c.r, c.g, c.b, c.a + (To - c.a) * share);
 		}
 	}
 }

@@ -121,7 +121,7 @@ public class Battle2Tests
 		string o = Fight.New().Play(Fight.Cmds(Fight.Endless, "wait 2", "pause", "show " + Fight.C + "WIN_Pause",
 			"where " + Fight.TimeBar, "wait 2", "where " + Fight.TimeBar, "resume",
 			"tap GameScene OnUpNextScene " + Fight.C + "WIN_Pause/BTN_Confirm", "show " + Fight.C + "WIN_Confirm",
-			"tap GameScene OnUpNextScene " + Fight.C + "WIN_Confirm/BTN_Resume",
+			"tap GameScene OnUpNextScene " + Fight.C + "WIN_Confirm/BTN_Resume", "wait 0.4", "show " + Fight.C + "WIN_Confirm",
 			"tap GameScene OnUpNextScene " + Fight.C + "WIN_Pause/BTN_Resume", "wait 0.9", "where " + Fight.TimeBar,
 			"show " + Fight.C + "WIN_Pause", "wait 0.3", "show " + Fight.C + "WIN_Pause", "wait 1", "where " + Fight.TimeBar,
 			"tap GameScene OnDwPause", "tap GameScene OnUpNextScene " + Fight.C + "WIN_Pause/BTN_Left", "wait 1", "show " + Title));
@@ -131,7 +131,8 @@ public class Battle2Tests
 		Assert.Equal(bar[0], bar[1]);
 		Assert.Equal(bar[0], bar[2]);
 		Assert.True(bar[3] < bar[2]);
-		Assert.Equal("active", Fight.Line(o, Fight.C + "WIN_Confirm"));
+		// The quit dialog opens, and its Resume shuts it once faded.
+		Assert.Equal(new[] { "active", "inactive" }, Fight.All(o, Fight.C + "WIN_Confirm"));
 		Assert.Equal(new[] { "active", "active", "inactive" }, Fight.All(o, Fight.C + "WIN_Pause"));
 		Assert.Equal("Heroes", Fight.Line(o, Title));
 	}

@@ -89,11 +89,11 @@ public class SkillTests
 	const string Popup = "UI Root (2D)/Camera/Anchor/PopupPanel/POPUP/Window/";
 
 	// Angel: holy strike hits round the hero, holy rain falls for its 4 s, divine heal gives 0.3 of
-	// the 60 s bar. Dark: the zone hits and ends, the infernal stuns and fights for its time, drain
-	// soul runs out; the imp pet stays. Dwarf: the leap's slam stuns; the whirlwind hides the body
-	// and gives it back. Elf: the blast is over in 2 s; barrier and archon (body hidden) end. Fire:
-	// meteor; dragon turret and immolation end. Ice: ice blocks; blizzard ends, cold wave freezes.
-	// Mono: the frisbee is back; the eye bot ends, the marble ring stays round the hero.
+	// the 60 s bar. Dark: the infernal stuns, fights for its time and leaves; zone and drain soul run
+	// out; the imp pet stays. Dwarf: the leap hides the body for its second and the slam kills; the
+	// whirlwind hides the body and gives it back. Elf: the blast is over in 2 s; barrier and archon
+	// (body hidden) end. Fire: meteor; dragon turret and immolation end. Ice: ice blocks; blizzard
+	// ends, cold wave freezes. Mono: the frisbee is back; the eye bot ends, the marble ring stays.
 	[Theory]
 	[InlineData(1, new[] { "3 2 A_HolyStrike(Clone)=active", "1 0.5 A_HolyRain(Clone)=active", "2 ItemLabel(Clone)=+18sec" }, "A_HolyRain(Clone)=missing")]
 	[InlineData(2, new[] { "3 0.6 K_Infernal(Clone)=active Stun(Clone)=active 1.4", "1 0.5 K_DarkZone(Clone)=active", "2 0.5 K_DrainSoul(Clone)=active K_Imp(Clone)=active" },

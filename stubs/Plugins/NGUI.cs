@@ -1,4 +1,4 @@
-// Stand-in for NGUI 2.x (widgets, stretch, button message/offset and the position/scale tweens):
+// Stand-in for NGUI 2.x (widgets, stretch, button message/offset and the position/scale/alpha tweens):
 // only the members the game calls. Nothing is drawn; the widgets hold what the game sets on them.
 using UnityEngine;
 
@@ -178,6 +178,24 @@ public class TweenPosition : UITweener
 	protected override void Apply(float factor)
 	{
 		transform.localPosition = Lerp(from, to, factor);
+	}
+}
+
+/// <summary>
+/// Tweens the alpha of every widget under its object, as on a panel.
+/// </summary>
+public class TweenAlpha : UITweener
+{
+	public float from = 1f;
+	public float to = 1f;
+
+	protected override void Apply(float factor)
+	{
+		float alpha = factor >= 1f ? to : from + (to - from) * factor;
+		foreach (UISprite sprite in GetComponentsInChildren<UISprite>())
+			sprite.color = new Color(sprite.color.r, sprite.color.g, sprite.color.b, alpha);
+		foreach (UILabel label in GetComponentsInChildren<UILabel>())
+			label.color = new Color(label.color.r, label.color.g, label.color.b, alpha);
 	}
 }
 
