@@ -92,10 +92,14 @@ public static class Scenes
 		tween.callWhenFinished = function;
 	}
 
-	// One AudioSource a sound, in the order of the sound enum, as the scripts index them.
+	// One AudioSource a sound, in the order of the sound enum, as the scripts index them; the music loops.
 	static void AddSounds(GameObject go, Type sounds)
 	{
 		foreach (string name in Enum.GetNames(sounds))
-			go.AddComponent<AudioSource>().clip = new AudioClip { name = name };
+		{
+			AudioSource source = go.AddComponent<AudioSource>();
+			source.clip = new AudioClip { name = name };
+			source.loop = name == "bgm";
+		}
 	}
 }

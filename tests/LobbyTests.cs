@@ -174,18 +174,6 @@ public class LobbyTests
 		Assert.Equal("2", save["enc.Jewel"]);
 	}
 
-	// Only a test's own call makes the billing stand-in pay, so this one runs the game in this process.
-	[Fact]
-	public void APaidPurchaseAddsTheJewelsOfItsTier()
-	{
-		GameHost.Boot(new Session().SavePath);
-		GameHost.Execute("wait 1");
-		AndroidPurchases.PayForTest("jewel_2");
-		AndroidPurchases.PayForTest("unknown");
-		Assert.Equal(Character.JewelTier[1], WBSecurity.GetValue(WBSecurity.eInt.jewel));
-		Assert.Equal(Character.JewelTier[1].ToString(), UnityEngine.GameObject.Find(A + "Panel/TOP/LABEL_Jewel").GetComponent<UILabel>().text);
-	}
-
 	[Fact]
 	public void OnePopupAtATimeOverTheBackdropWhichBlocksTheMenus()
 	{

@@ -48,7 +48,7 @@ namespace UnityEngine
 		{
 			foreach (GameObject go in _objects.ToArray()) DestroyNow(go);
 			_objects.Clear(); _routines.Clear(); _doomed.Clear(); _touching.Clear(); ignoredPairs.Clear();
-			time = realtime = deltaTime = 0; timeScale = 1; FrameCount = 0; QuitRequested = false; Errors = 0;
+			time = realtime = deltaTime = 0; timeScale = 1; FrameCount = 0; QuitRequested = false; Errors = 0; _pendingLevel = null;
 			Random.seed = 0;
 			Resources.Clear();
 			LoadNow(scene);
