@@ -21,10 +21,7 @@ public class DungeonTests
 	// A save past the loading screen's migration, with the tutorials done (they would pause the battle).
 	static Session Save(params string[] save)
 	{
-		var s = new Session();
-		s.Preset("CheckData int 7", "Tutorial string 11111111111111");
-		s.Preset(save);
-		return s;
+		return Session.Past(new[] { "Tutorial string 11111111111111" }.Concat(save).ToArray());
 	}
 
 	// From the lobby's team menu into the dungeon, with the team the save holds.
@@ -35,10 +32,7 @@ public class DungeonTests
 	static readonly string[] Strong = { "AlienAngelUpgrade string 10,10,5,0,0,0", "AlienAngelLevel int 29" };
 
 	// The values printed for path, in order.
-	static List<string> Lines(string output, string path)
-	{
-		return output.Split('\n').Where(l => l.StartsWith(path + ": ")).Select(l => l.Substring(path.Length + 2).Trim()).ToList();
-	}
+	static List<string> Lines(string output, string path) { return Session.All(output, path); }
 
 	// "where" lines: the n-th position (x, y, z), scale and fill printed for path.
 	static float[] At(string output, string path, int n = 0, string what = "at")

@@ -10,21 +10,9 @@ public class LobbyTests
 	const string Map = A + "DragPanel/MapBattle/BattlePanel/Grid/WIN_Map";
 	const string Shop = A + "DragPanel/Item/ItemPanel/Grid/";
 
-	// A save past the loading screen's migration, which would otherwise reset scores and stages.
-	static Session Lobby(params string[] save)
-	{
-		var s = new Session();
-		s.Preset("CheckData int 7");
-		s.Preset(save);
-		return s;
-	}
+	static Session Lobby(params string[] save) { return Session.Past(save); }
 
-	static string Line(string output, string path)
-	{
-		foreach (string l in output.Split('\n'))
-			if (l.StartsWith(path + ":")) return l.Substring(path.Length + 1).Trim();
-		return null;
-	}
+	static string Line(string output, string path) { return Session.Line(output, path); }
 
 	[Fact]
 	public void StartOpensMapsByScoresAndBestStageShowsTheTeamAndTheEpicCoolDown()

@@ -40,6 +40,23 @@ public sealed class Session
 		}
 	}
 
+	// A save past the loading screen's migration (which would reset scores, ranks and stages), with these entries.
+	public static Session Past(params string[] save)
+	{
+		var s = new Session();
+		s.Preset("CheckData int 7");
+		s.Preset(save);
+		return s;
+	}
+
+	// What show or where printed for the path, each time in order.
+	public static List<string> All(string output, string path)
+	{
+		return output.Split('\n').Where(l => l.StartsWith(path + ":")).Select(l => l.Substring(path.Length + 1).Trim()).ToList();
+	}
+
+	public static string Line(string output, string path) { return All(output, path).FirstOrDefault(); }
+
 	public Dictionary<string, string> Save()
 	{
 		return File.ReadAllLines(SavePath).Select(l => l.Split('\t')).Where(p => p.Length == 3)

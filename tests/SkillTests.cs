@@ -15,10 +15,7 @@ static class Kit
 
 	public static Session New(params string[] save)
 	{
-		var s = new Session();
-		s.Preset("CheckData int 7", "Tutorial string 01");
-		s.Preset(save);
-		return s;
+		return Session.Past(new[] { "Tutorial string 01" }.Concat(save).ToArray());
 	}
 
 	// Hero n of the lobby's list on the grass map (endless, or stage 1), all skills unlocked at level 4.
