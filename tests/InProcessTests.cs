@@ -1,6 +1,7 @@
 // The game run in the test's own process (GameHost.Boot/Execute): played through the host's
 // commands as a player would, then its own state read directly. Issue 5: the branches a host
-// session cannot see (critical damage, the multishot limit, no drop on a drop), G14, O1 and G16;
+// session cannot see (critical damage, the multishot limit, no drop on a drop), G3 spawning, the
+// E3 slow, G14, O1 and G16;
 // issue 3: a paid purchase (only a test's own call makes the billing stand-in pay).
 using System;
 using System.Collections.Generic;
@@ -54,6 +55,19 @@ public class InProcessTests
 	}
 
 	static void Stick(float x, float z) { Do(FormattableString.Invariant($"drag {Fight.Stick} {x} {z}")); }
+
+	// A level-up pauses the play: takes the first skill that may rise, else the first perk still free.
+	static void TakeLevelUp()
+	{
+		for (int k = 1; k <= 3; k++)
+			if (GameHost.Execute($"tap GameScene OnUpSkill{k} {Fight.C}WIN_Skill/WIN_Sk{k}/BTN_Active") == "") return;
+		for (int i = 1; i <= 6; i++)
+			for (int b = 1; b <= 2; b++)
+			{
+				GameHost.Execute($"tap GameScene OnDwItem {Fight.C}WIN_Item/WIN_Item{i}/BTN_{b}");
+				if (GameHost.Execute($"tap GameScene OnUpItemUpgrade {Fight.C}WIN_Item/WIN_Desc/BTN_Upgrade") == "") return;
+			}
+	}
 
 	// The hero walks onto the drop with the joystick until he has picked it up.
 	static void WalkTo(GameObject drop)
@@ -199,6 +213,82 @@ public class InProcessTests
 		Assert.All(statics(), Assert.Null);
 		Assert.Empty(GameScene.ArrEnemy);
 		Assert.Empty(GameScene.ArrDrop);
+	}
+
+	[Fact]
+	public void EndlessSpawningKeepsTheCapAndTheBalanceAndRaisesTheEnemyLevelEveryFiveSteps()
+	{
+		Boot(Fight.New(), Fight.Endless);
+		// The cap: 10 at high quality, else 8, one less on grass; melee and ranged 60 % of it each.
+		int cap = (GameScene.IsHighQuality ? 10 : 8) - 1, share = cap * 6 / 10, pass = Character.AppearEnemyNum.Sum(), spawned = 0;
+		float held = 0;
+		var alive = new List<GameObject>();
+		Until(() =>
+		{
+			List<GameObject> now = GameScene.ArrEnemy.ToList();
+			Assert.InRange(now.Count, 0, cap);
+			foreach (GameObject e in now.Where(o => !alive.Contains(o)))
+			{
+				// The five steps make a pass of AppearEnemyNum enemies; the next pass comes a level higher.
+				int k = spawned++;
+				Assert.Equal(k / pass, Character.EnemyLevel);
+				// From a pass's second step on, each enemy comes in a class (a range under 5 is melee, as
+				// the game counts) still under its share. The first step has no earlier type to stand in
+				// (GameScene.randomEnemy): its own type comes whatever the count (grass: 8 grunts, share 5).
+				Func<GameObject, bool> melee = o => o.GetComponent<EnemyControl>().AttackRange < 5;
+				if (k % pass >= Character.AppearEnemyNum[0])
+					Assert.True(now.Count(o => o != e && melee(o) == melee(e)) < share, $"enemy {k}: its class is full");
+			}
+			alive = now;
+			// His shots kill too slowly for a short session: once the cap has held for a spawn tick
+			// (0.55 s), the landed enemies die by a lethal hit of his type through their own SetDamage
+			// (paying XP: level-ups are taken).
+			held = now.Count == cap ? held + Time.deltaTime : 0;
+			if (held > 0.6f)
+				foreach (EnemyControl e in alive.Select(o => o.GetComponent<EnemyControl>()).Where(e => e.enabled && !e.IsDead))
+					e.SetDamage(GameScene.PlayerCtr.Type, Character.OneKillDmg);
+			if (Time.timeScale == 0) TakeLevelUp();
+			return spawned > pass + Character.AppearEnemyNum[0] + 5;
+		}, 60);
+	}
+
+	[Fact]
+	public void AnEnemyShotSlowsTheHeroForItsTimeThenNotAgainWhileHeIsImmune()
+	{
+		Boot(Fight.New(), Fight.Endless);
+		// No shot of the first map slows (arrows; bombs slow on later maps), so a mage's ice bolt is
+		// fired at him as EnemyControl fires it, with the slow its Start gives it: 60 % of his speed
+		// for 0.4 s, then 3 s immune.
+		Func<GameObject> shoot = () =>
+		{
+			var bolt = (GameObject)GameObject.Instantiate(WBSource.GetBall(WBSource.eBall.enemyIceBolt), GameScene.Player.position + Vector3.up, Quaternion.identity);
+			bolt.GetComponent<BallEnemy>().setSlowSpeed(60f, 0.4f, 3f);
+			return bolt;
+		};
+		// How far the held joystick moves him in each of n frames.
+		Func<int, List<float>> walk = n => Enumerable.Range(0, n).Select(i =>
+		{
+			float x = GameScene.Player.position.x;
+			Do("wait 0.03");
+			return GameScene.Player.position.x - x;
+		}).ToList();
+		Func<float, float, bool> near = (a, b) => Math.Abs(a - b) < 1e-3f;
+		Stick(60, 0);
+		float full = walk(1)[0];
+		shoot();
+		List<float> steps = walk(20);
+		Assert.All(steps, d => Assert.True(near(d, full) || near(d, full * 0.6f)));
+		Assert.InRange(steps.Count(d => near(d, full * 0.6f)) * Engine.FrameTime, 0.4f - Engine.FrameTime, 0.4f + Engine.FrameTime);
+		Assert.True(near(steps.Last(), full));
+		GameObject again = shoot();
+		Assert.All(walk(10), d => Assert.True(near(d, full)));
+		Assert.True(again == null, "the second bolt hit him");
+		// Once the immunity is over, a bolt slows him again.
+		Stick(0, 0);
+		Do("wait 2.5");
+		Stick(60, 0);
+		shoot();
+		Assert.Contains(walk(3), d => near(d, full * 0.6f));
 	}
 
 	[Fact]
