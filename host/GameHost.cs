@@ -16,7 +16,9 @@ public static class GameHost
 		PlayerPrefs.FilePath = savePath;
 		Resources.Root = FindResources();
 		Scenes.Register();
-		Engine.Start("LoadingScene");
+		// Each launch rolls anew, as Unity seeds from the clock; GAME_SEED fixes the rolls.
+		string seed = Environment.GetEnvironmentVariable("GAME_SEED");
+		Engine.Start("LoadingScene", seed != null ? int.Parse(seed, CultureInfo.InvariantCulture) : Environment.TickCount);
 	}
 
 	static string FindResources()
@@ -50,6 +52,7 @@ public static class GameHost
 				string stickPath = line.Trim();
 				for (int i = 0; i < 2; i++) stickPath = stickPath.Substring(0, stickPath.LastIndexOfAny(new[] { ' ', '\t' })).TrimEnd();
 				GameObject stick = GameObject.Find(Rest(stickPath, 1));
+				if (stick == null) return "no object " + Rest(stickPath, 1);
 				stick.transform.localPosition = new Vector3(float.Parse(w[w.Length - 2], inv), float.Parse(w[w.Length - 1], inv), 0);
 				Engine.Step();
 				return "";
@@ -95,16 +98,25 @@ public static class GameHost
 		if (button != null && !button.activeInHierarchy) return "button hidden: " + buttonPath;
 		Collider collider = button != null ? button.GetComponent<Collider>() : null;
 		if (collider != null && !collider.enabled) return "button off: " + buttonPath;
+		if (button != null && OffScreen(button.transform)) return "button off screen: " + buttonPath;
 		if (button != null) target.SendMessage(handler, button);
 		else target.SendMessage(handler);
 		Engine.Step();
 		return "";
 	}
 
+	// NGUI's camera sees a 1136 x 640 screen. Here the anchors sit at its centre, so a button the screen
+	// shows lies within a screen's width and height of it; a menu moved aside lies further.
+	static bool OffScreen(Transform button)
+	{
+		Vector3 p = button.root.InverseTransformPoint(button.position);
+		return Math.Abs(p.x) > 1136 || Math.Abs(p.y) > 640;
+	}
+
 	// Where an object is on screen: its world position and scale, and how full a filled sprite (a bar) is.
 	static string Where(string path)
 	{
-		GameObject go = Engine.Lookup(path) ?? GameObject.Find(path);
+		GameObject go = Engine.Lookup(path);
 		if (go == null) return path + ": missing";
 		UIFilledSprite bar = go.GetComponents<UIFilledSprite>().FirstOrDefault();
 		return path + ": at " + go.transform.position + " scale " + go.transform.localScale
@@ -116,7 +128,7 @@ public static class GameHost
 	static string Show(string path)
 	{
 		if (path == "scene") return "scene: " + Application.loadedLevelName;
-		GameObject go = Engine.Lookup(path) ?? GameObject.Find(path);
+		GameObject go = Engine.Lookup(path);
 		if (go == null) return path + ": missing";
 		UILabel label = go.GetComponents<UILabel>().FirstOrDefault();
 		if (label != null) return path + ": " + label.text + (label.enabled ? "" : " (hidden)");

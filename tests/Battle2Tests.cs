@@ -169,7 +169,7 @@ public class Battle2Tests
 	public void TheFirstBattleTeachesMovingAfterFiveSecondsAndPointsAtTheDrink()
 	{
 		string finger = Fight.Hud + "BTN_Drink/Tutorial/IMG_Finger";
-		var s = Fight.New("Tutorial string 00", "enc.ShopItem string 1,0,0,0");
+		var s = Fight.New("Tutorial string 10", "enc.ShopItem string 1,0,0,0");
 		string o = s.Play(Fight.Cmds(Fight.Endless, "wait 4", "show " + Fight.C + "WIN_Tutorial", "wait 2",
 			"show " + Fight.C + "WIN_Tutorial", "show " + Fight.C + "WIN_Tutorial/LABEL_Tutorial", "where " + Fight.TimeBar, "wait 2", "where " + Fight.TimeBar,
 			"tap GameScene OnTutorialExit " + Fight.C + "WIN_Tutorial/BTN_Exit", "wait 0.5", "where " + Fight.TimeBar,

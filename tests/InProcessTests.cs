@@ -30,6 +30,7 @@ public class InProcessTests
 		typeof(LoadingScene).GetField("_intro", Hidden).SetValue(null, true);
 		typeof(LoadingScene).GetField("_nextSceneName", Hidden).SetValue(null, "UpgradeScene");
 		UpgradeScene.StartMenu = UpgradeScene.eMenu.home;
+		Environment.SetEnvironmentVariable("GAME_SEED", "0");
 		GameHost.Boot(s.SavePath);
 		Do(commands);
 	}
@@ -190,7 +191,8 @@ public class InProcessTests
 		foreach (string off in new[] { "OnSoundBgm", "OnSoundEffect" })
 		{
 			Boot(Fight.New(), "wait 1", "tap UpgradeScene OnUpOptionBtn UI Root (2D)/Camera/Anchor/Panel/TOP/BTN_Option", "wait 0.3",
-				"tap UpgradeScene " + off + " false", "tap UpgradeScene OnUpGrass");
+				"tap UpgradeScene " + off + " false");
+			Do(Fight.Endless);
 			Until(() => Application.loadedLevelName == "GameSceneGrass", 2);
 			Do("wait 0.1", "tap GameScene OnDwPause");
 			AudioSource[] sounds = GameObject.Find("GameSound").GetComponents<AudioSource>();

@@ -45,9 +45,9 @@ public class LobbyTests
 			"show " + row + "1/IMG_Hero", "show " + row + "1/LABEL_Score", "show " + row + "1/LABEL_Level",
 			"show " + row + "1/LABEL_GiAvr", "show " + row + "1/LABEL_Map", "show " + row + "2/LABEL_Score",
 			"tap UpgradeScene OnUpSelFriend " + A + "DragPanel/RankLocal/BTN_Friend",
-			"tap UpgradeScene OnUpAbility " + A + "Panel/HOME/BTN_Ability", title,
-			"tap UpgradeScene OnUpTeam " + A + "Panel/HOME/BTN_Team", title,
-			"tap UpgradeScene OnUpInApp " + A + "Panel/HOME/BTN_InApp", title,
+			"tap UpgradeScene OnUpHome " + A + "Panel/TOP/BTN_Home", "tap UpgradeScene OnUpAbility " + A + "Panel/HOME/BTN_Ability", title,
+			"tap UpgradeScene OnUpHome " + A + "Panel/TOP/BTN_Home", "tap UpgradeScene OnUpTeam " + A + "Panel/HOME/BTN_Team", title,
+			"tap UpgradeScene OnUpHome " + A + "Panel/TOP/BTN_Home", "tap UpgradeScene OnUpInApp " + A + "Panel/HOME/BTN_InApp", title,
 			"tap UpgradeScene OnUpHome " + A + "Panel/TOP/BTN_Home", title,
 			"tap UpgradeScene OnHomeClick " + A + "Panel/HOME/BTN_Forest", title);
 		string t = title.Substring(5) + ": ";
@@ -103,6 +103,20 @@ public class LobbyTests
 	}
 
 	[Fact]
+	public void AHeroNotBoughtReachesNoMapAsTheMapButtonsLieOffScreen()
+	{
+		var s = Lobby();
+		string stage = A + "DragPanel/MapStage1/StagePanel/Grid/Stage01/BTN_Start";
+		string o = s.Play("wait 1", "tap UpgradeScene OnUpHero " + A + "Panel/HOME/BTN_Hero",
+			"tap UpgradeScene OnClickPlayer " + A + "DragPanel/Heroes/HeroesPanel/Grid/Line0/Hero3", "tap UpgradeScene OnUpStart " + A + "Panel/HERO/BTN_Start",
+			"tap UpgradeScene OnUpSelectMap " + A + "Panel/MAP_SELECT/Stage", "tap UpgradeScene OnUpStageStart " + stage, "wait 0.7", "show scene");
+		Assert.Contains("button off: " + A + "Panel/HERO/BTN_Start", o);
+		Assert.Contains("button off screen: " + A + "Panel/MAP_SELECT/Stage", o);
+		Assert.Contains("button off screen: " + stage, o);
+		Assert.Contains("scene: UpgradeScene", o);
+	}
+
+	[Fact]
 	public void UpgradesCostGoldStopAtTheCapNeedTheHeroAndAreSaved()
 	{
 		var s = Lobby("Gold int 5000", "AlienAngelUpgrade string 9,0,0,0,0,0");
@@ -110,7 +124,7 @@ public class LobbyTests
 		string o = s.Play("wait 1", "tap UpgradeScene OnUpHero " + A + "Panel/HOME/BTN_Hero",
 			attack, "show " + A + "Panel/UPGRADE/AttackPower/LABEL_Level", "show " + A + "Panel/TOP/LABEL_Gold", attack,
 			"tap UpgradeScene OnUpArmor " + A + "Panel/UPGRADE/ArmorClass/BTN_Upgrade",
-			"tap UpgradeScene OnUpAbility " + A + "Panel/HOME/BTN_Ability",
+			"tap UpgradeScene OnUpHome " + A + "Panel/TOP/BTN_Home", "tap UpgradeScene OnUpAbility " + A + "Panel/HOME/BTN_Ability",
 			"tap UpgradeScene OnUpAbil3 " + A + "Panel/ABILITY/Abil3/BTN_Upgrade",
 			"tap UpgradeScene OnUpRight " + A + "Panel/HERO/BTN_Right",
 			"tap UpgradeScene OnUpAbil1 " + A + "Panel/ABILITY/Abil1/BTN_Upgrade").Replace("\r", "");
@@ -150,11 +164,10 @@ public class LobbyTests
 	{
 		var s = Lobby("Gold int 100", "Jewel int 14");
 		string gold = "tap UpgradeScene OnUpBuyGold " + A + "DragPanel/InAppGold/GoldPanel/Grid/Gold";
-		string o = s.Play("wait 1", gold + "2/BTN_Buy", "show " + A + "Panel/TOP/LABEL_Title", gold + "1/BTN_Buy",
-			"show " + A + "Panel/TOP/LABEL_Title", "tap UpgradeScene OnUpBuyJewel " + A + "DragPanel/InAppJewel/JewelPanel/Grid/Jewel3/BTN_Buy",
-			"show " + A + "Panel/TOP/LABEL_Jewel").Replace("\r", "");
-		// Pack 2: 2600 gold for 12 jewels; pack 1 needs 5 of the 2 left.
-		Assert.Contains("LABEL_Title: \n" + A + "Panel/TOP/LABEL_Title: Shop\n", o);
+		string o = s.Play("wait 1", "tap UpgradeScene OnUpInApp " + A + "Panel/HOME/BTN_InApp",
+			"tap UpgradeScene OnUpSelGold " + A + "DragPanel/InAppJewel/BTN_Gold", gold + "2/BTN_Buy", gold + "1/BTN_Buy",
+			"tap UpgradeScene OnUpBuyJewel " + A + "DragPanel/InAppJewel/JewelPanel/Grid/Jewel3/BTN_Buy", "show " + A + "Panel/TOP/LABEL_Jewel");
+		// Pack 2: 2600 gold for 12 jewels; pack 1 needs 5 of the 2 left: the jewel shop opens and takes the next tap.
 		Assert.Contains("AndroidPurchases.PurchaseItem(jewel_3): not paid.", o);
 		Assert.Equal("2", Line(o, A + "Panel/TOP/LABEL_Jewel"));
 		var save = s.Save();
@@ -167,12 +180,13 @@ public class LobbyTests
 	{
 		var s = Lobby();
 		string popup = A + "PopupPanel/POPUP";
-		string o = s.Play("wait 1", "show " + popup, "tap UpgradeScene OnUpStat " + A + "Panel/HERO/BTN_Stat",
-			"tap UpgradeScene OnUpQuest " + A + "Panel/TOP/BTN_Quest", "tap UpgradeScene OnUpHero " + A + "Panel/HOME/BTN_Hero",
+		string o = s.Play("wait 1", "show " + popup, "tap UpgradeScene OnUpHero " + A + "Panel/HOME/BTN_Hero",
+			"tap UpgradeScene OnUpStat " + A + "Panel/HERO/BTN_Stat", "tap UpgradeScene OnUpQuest " + A + "Panel/TOP/BTN_Quest",
+			"tap UpgradeScene OnUpHome " + A + "Panel/TOP/BTN_Home",
 			"show " + popup, "show " + popup + "/Stat", "show " + popup + "/Quest", "show " + A + "Panel/TOP/LABEL_Title",
 			"tap UpgradeScene OnUpStatClose " + popup + "/Stat/BTN_Close", "wait 0.5", "show " + popup,
-			"tap UpgradeScene OnUpHero " + A + "Panel/HOME/BTN_Hero", "show " + A + "Panel/TOP/LABEL_Title").Replace("\r", "");
+			"tap UpgradeScene OnUpHome " + A + "Panel/TOP/BTN_Home", "show " + A + "Panel/TOP/LABEL_Title").Replace("\r", "");
 		Assert.Contains(popup + ": inactive\n" + popup + ": active\n" + popup + "/Stat: active\n" + popup + "/Quest: inactive\n"
-			+ A + "Panel/TOP/LABEL_Title: \n" + popup + ": inactive\n" + A + "Panel/TOP/LABEL_Title: Heroes\n", o);
+			+ A + "Panel/TOP/LABEL_Title: Heroes\n" + popup + ": inactive\n" + A + "Panel/TOP/LABEL_Title: \n", o);
 	}
 }

@@ -12,6 +12,8 @@ public sealed class Session
 {
 	public readonly string Dir = Path.Combine(Path.GetTempPath(), "game-test-" + Guid.NewGuid().ToString("N"));
 	public string SavePath { get { return Path.Combine(Dir, "PlayerPrefs.txt"); } }
+	// The rolls: the same every run.
+	public string Seed = "0";
 
 	static readonly string RepoRoot = typeof(Session).Assembly.GetCustomAttributes<AssemblyMetadataAttribute>().First(a => a.Key == "RepoRoot").Value;
 
@@ -28,6 +30,7 @@ public sealed class Session
 			WorkingDirectory = RepoRoot, UseShellExecute = false,
 		};
 		psi.Environment["GAME_SAVE"] = SavePath;
+		psi.Environment["GAME_SEED"] = Seed;
 		using (Process p = Process.Start(psi))
 		{
 			var err = p.StandardError.ReadToEndAsync();

@@ -13,17 +13,19 @@ static class Kit
 	public const string Info = "UI Root (2D)/Camera/Panel/AnchorCenter/WIN_Info";
 	const string Stick = "UI Root (2D)/Camera/Panel/AnchorBottomLeft/JoystickGroupLeft/Joystick/JoyStickBase/joystickSprite";
 
-	public static Session New(params string[] save)
+	// A save with the first stage and the move tutorial seen, and hero n of the lobby's list owned.
+	public static Session New(int hero, params string[] save)
 	{
-		return Session.Past(new[] { "Tutorial string 01" }.Concat(save).ToArray());
+		return Session.Past(new[] { "Tutorial string 11", Character.GetPlayerTypeName(Character.PlayerList[hero - 1]) + "Owned int 1" }.Concat(save).ToArray());
 	}
 
 	// Hero n of the lobby's list on the grass map (endless, or stage 1), all skills unlocked at level 4.
 	public static List<string> Battle(int hero, bool stage = false)
 	{
-		return new List<string> { "wait 1", "tap UpgradeScene OnClickPlayer UI Root (2D)/Camera/Anchor/DragPanel/Heroes/HeroesPanel/Grid/Line0/Hero" + hero,
-			stage ? "tap UpgradeScene OnUpStageStart UI Root (2D)/Camera/Anchor/DragPanel/MapStage1/StagePanel/Grid/Stage01/BTN_Start" : "tap UpgradeScene OnUpGrass",
-			"wait 7", "tap GameScene OnClickAllSkill" };
+		string pick = "tap UpgradeScene OnClickPlayer UI Root (2D)/Camera/Anchor/DragPanel/Heroes/HeroesPanel/Grid/Line0/Hero" + hero;
+		return (stage ? Fight.To("Stage", "OnUpStageStart UI Root (2D)/Camera/Anchor/DragPanel/MapStage1/StagePanel/Grid/Stage01/BTN_Start", pick)
+			: Fight.To("Battle", "OnUpGrass UI Root (2D)/Camera/Anchor/DragPanel/MapBattle/BattlePanel/Grid/WIN_Map1/BTN_Start", pick))
+			.Concat(new[] { "wait 6", "tap GameScene OnClickAllSkill" }).ToList();
 	}
 
 	// Casts hero n's skills once the first enemies close in. Each cast is "skill step ...": the skill's
@@ -50,10 +52,10 @@ static class Kit
 		cmds.Add("show " + Info);
 		expect.Add(Info + ": inactive");
 
-		List<string> shown = Lines(New().Play(cmds.ToArray()));
+		List<string> shown = Lines(New(hero).Play(cmds.ToArray()));
 		int score = shown.FindIndex(l => l.StartsWith(Score));
 		Assert.Equal(expect, shown.Where((l, k) => k != score));
-		Assert.True(Number(shown[score]) > Number(Lines(New().Play(plain.ToArray()))[0]), "the first skill killed nothing");
+		Assert.True(Number(shown[score]) > Number(Lines(New(hero).Play(plain.ToArray()))[0]), "the first skill killed nothing");
 	}
 
 	static void Steps(IEnumerable<string> steps, List<string> cmds, List<string> expect)
@@ -125,7 +127,7 @@ public class SkillTests
 			// Level 4 cools the whirlwind down for 24 - 4 * 3 = 12 s.
 			"tap GameScene OnDwSkill3", Wheel, "wait 9", "tap GameScene OnDwSkill3", Wheel });
 		Assert.Equal(new[] { "missing", "missing", "active", "missing", "missing", "active" },
-			Kit.Lines(Kit.New().Play(c.ToArray())).Select(l => l.Substring(l.IndexOf(':') + 2)));
+			Kit.Lines(Kit.New(3).Play(c.ToArray())).Select(l => l.Substring(l.IndexOf(':') + 2)));
 	}
 
 	// U14 and K1: the dark hero (tier 2) with attack 3, armor 2, move 5 (its cap), abilities 2, 0, 5
@@ -133,14 +135,15 @@ public class SkillTests
 	[Fact]
 	public void TheUpgradeInfoPopupShowsEachRowsValueNowAndNextWithTheKitsValuesByUpgradesAndTier()
 	{
-		var c = new List<string> { "wait 1", "tap UpgradeScene OnClickPlayer UI Root (2D)/Camera/Anchor/DragPanel/Heroes/HeroesPanel/Grid/Line0/Hero2",
-			"tap UpgradeScene OnUpAbility UI Root (2D)/Camera/Anchor/Panel/HOME/BTN_Ability" };
+		var c = new List<string> { "wait 1", "tap UpgradeScene OnUpHero UI Root (2D)/Camera/Anchor/Panel/HOME/BTN_Hero",
+			"tap UpgradeScene OnClickPlayer UI Root (2D)/Camera/Anchor/DragPanel/Heroes/HeroesPanel/Grid/Line0/Hero2" };
 		foreach (string row in new[] { "UPGRADE/AttackPower", "UPGRADE/ArmorClass", "UPGRADE/Movement", "ABILITY/Abil1", "ABILITY/Abil2", "ABILITY/Abil3" })
-			c.AddRange(new[] { "tap UpgradeScene OnUpInfo UI Root (2D)/Camera/Anchor/Panel/" + row + "/BTN_Info", "wait 0.5",
+			c.AddRange((row == "ABILITY/Abil1" ? new[] { "tap UpgradeScene OnUpHome UI Root (2D)/Camera/Anchor/Panel/TOP/BTN_Home",
+				"tap UpgradeScene OnUpAbility UI Root (2D)/Camera/Anchor/Panel/HOME/BTN_Ability" } : new string[0]).Concat(new[] { "tap UpgradeScene OnUpInfo UI Root (2D)/Camera/Anchor/Panel/" + row + "/BTN_Info", "wait 0.5",
 				"show " + Popup + "Info/LABEL_Prev1", "show " + Popup + "Info/LABEL_Prev2", "show " + Popup + "Info/LABEL_Prev3",
 				"show " + Popup + "Info/LABEL_Next2", "show " + Popup + "Info/Next",
-				"tap UpgradeScene OnUpInfoClose " + Popup + "BTN_Active", "wait 0.5", "show " + Popup.TrimEnd('/') });
-		List<string> shown = Kit.Lines(Kit.New("AlienDarkUpgrade string 3,2,5,2,0,5").Play(c.ToArray()))
+				"tap UpgradeScene OnUpInfoClose " + Popup + "BTN_Active", "wait 0.5", "show " + Popup.TrimEnd('/') }));
+		List<string> shown = Kit.Lines(Kit.New(2, "AlienDarkUpgrade string 3,2,5,2,0,5").Play(c.ToArray()))
 			.Select(l => l.Substring(l.IndexOf(':') + 1).Trim()).ToList();
 		Assert.Equal(new[] {
 			// (42 + 3 * 8 %) / 0.8 s a shot, then 4 grades.
@@ -167,7 +170,7 @@ public class SkillTests
 		c.AddRange(new[] { "tap GameScene OnDwSkill1", "wait 0.5", "show M_MarbleBase(Clone)" });
 		for (int i = 0; i < 60; i++)
 			c.AddRange(new[] { "wait 1", "show LABEL_Result", "show M_MarbleBase(Clone)" });
-		List<string> shown = Kit.Lines(Kit.New().Play(c.ToArray()));
+		List<string> shown = Kit.Lines(Kit.New(7).Play(c.ToArray()));
 		Assert.Equal("M_MarbleBase(Clone): active", shown[0]);
 		int end = shown.IndexOf("LABEL_Result: " + result);
 		Assert.True(end > 0, "no " + result);

@@ -44,12 +44,12 @@ namespace UnityEngine
 		// ---- the host's calls ----
 
 		// Clears everything and loads the first scene at once.
-		public static void Start(string scene)
+		public static void Start(string scene, int seed)
 		{
 			foreach (GameObject go in _objects.ToArray()) DestroyNow(go);
 			_objects.Clear(); _routines.Clear(); _doomed.Clear(); _touching.Clear(); ignoredPairs.Clear();
 			time = realtime = deltaTime = 0; timeScale = 1; FrameCount = 0; QuitRequested = false; Errors = 0; _pendingLevel = null;
-			Random.seed = 0;
+			Random.seed = seed;
 			Resources.Clear();
 			LoadNow(scene);
 		}
@@ -103,19 +103,22 @@ namespace UnityEngine
 		public static void PressKey(KeyCode key) { keyUp = key; }
 		public static string LoadedLevel { get { return loadedLevel; } }
 
-		// An object by its path (or plain name) whether active or not; furniture is not made here.
+		// An object by its path (or plain name), an active one first, else an inactive one; nothing is
+		// made here, neither furniture nor a blank object's child.
 		public static GameObject Lookup(string path)
 		{
 			string[] parts = path.Split('/');
+			GameObject inactive = null;
 			foreach (GameObject go in SceneObjects())
 			{
 				if (go.name != parts[0] || (parts.Length > 1 && go.transform.parent != null)) continue;
 				Transform t = go.transform;
 				for (int i = 1; i < parts.Length && t != null; i++)
 					t = t.children.FirstOrDefault(c => c.gameObject.name == parts[i] && !c.destroyed);
-				if (t != null) return t.gameObject;
+				if (t != null && t.gameObject.activeInHierarchy) return t.gameObject;
+				if (t != null && inactive == null) inactive = t.gameObject;
 			}
-			return null;
+			return inactive;
 		}
 
 		static void Broadcast(string message, object arg)
