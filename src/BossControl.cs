@@ -102,8 +102,8 @@ public class BossControl : EnemyControl
             GameScene.GameSc.dungeonFinish(thisTransform);
         }
 
-        // The bar width is scaled by the remaining share of ConstHealth.
-        Vector3 endScale = new Vector3((_hpBarX * (_varHealth / ConstHealth)), 26, 0);
+        // The bar width is scaled by the remaining share of ConstHealth; a hit after the death leaves it empty.
+        Vector3 endScale = new Vector3((_hpBarX * (Mathf.Max(_varHealth, 0) / ConstHealth)), 26, 0);
         WBUtil.SetScaleTween(GameScene.BossHpBar, GameScene.BossHpBar.transform.localScale, endScale, 0, 0.01f);
     }
 

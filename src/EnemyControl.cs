@@ -729,6 +729,11 @@ public class EnemyControl : MonoBehaviour
 		_navMeshAgent.speed = ConstMoveSpeed;
 		thisTransform.collider.enabled = true;
 		thisTransform.rigidbody.isKinematic = false;
+		// The dead enemy no longer counts against the bots' attacker limit.
+		for(int i=0; i<2; i++) {
+			if(GameScene.ArrBot[i])
+				GameScene.ArrBot[i].GetComponent<BotControl>().TargetRemove(gameObject);
+		}
 
 		ObjectPoolEnemy.enemy.PoolObject(thisTransform.gameObject);
 	}

@@ -106,6 +106,7 @@ public class PlayerControl : CharacterControl
 		}
 		// Others find the hero by this name (GameObject.Find(Character.GetPlayerName())).
 		gameObject.name = Character.GetPlayerTypeName(Type);
+		LoadOwnData();
 		// The kit keeps the controller it found at its start; a swap brings a new one.
 		_skill.SetPlayerControl(this);
 
@@ -130,6 +131,12 @@ public class PlayerControl : CharacterControl
 
 		if (IsFirstInit)
 			initBattle();
+		else if (!IsLeader) {
+			// A swap gives the outgoing leader this follower's part: its running skills stop, and it
+			// keeps its saved perks.
+			_skill.StopSkill();
+			GameScene.GameSc.GetComponent<SkillUpgrade>().SetSkillGameItem(this, false);
+		}
 		levelUpStats();
 	}
 
@@ -198,6 +205,17 @@ public class PlayerControl : CharacterControl
 	#endregion
 
 	#region set-up, stats
+	/// <summary>
+	/// WBData and Character.Player hold one hero's data at a time. In the dungeon each member makes
+	/// them its own before its values are worked out (its Awake, its kit's Init); the leader, made
+	/// last, is the one they hold in the end, as setLeader has it after a swap.
+	/// </summary>
+	public void LoadOwnData()
+	{
+		if (Character.GameMode == Character.eGameMode.dungeon)
+			WBData.CharacterLoad(Type, true);
+	}
+
 	/// <summary>
 	/// Battle start, once per member: cool-downs and locks clear, and skill levels come from the save
 	/// (stage) or, in the dungeon, each member brings the skill of its party slot at level 1.
@@ -627,7 +645,8 @@ public class PlayerControl : CharacterControl
 		if (_noneOwner == gameObject.name && (index == _noneSkill || index == _noneSkill2)) return;
 
 		_skill.PlaySkill(skillNum);
-		coolLeft[index] = Character.GetPlayerSkillDuration(index, _skill.SkillLevel[index]) * (100 - SkillUpgrade.ItemUpCoolDown) / 100f;
+		// The leader's levels are the panel's (SkillUpgrade.SkillLevel), which the debug button raises too.
+		coolLeft[index] = Character.GetPlayerSkillDuration(index, SkillUpgrade.SkillLevel[index]) * (100 - SkillUpgrade.ItemUpCoolDown) / 100f;
 	}
 
 	/// <summary>
@@ -661,7 +680,8 @@ public class PlayerControl : CharacterControl
 
 	/// <summary>
 	/// Keeps the level on the kit, where it outlives a leader swap; the cool-down follows the level
-	/// (Character.GetPlayerSkillDuration less SkillUpgrade.ItemUpCoolDown %, taken at each cast).
+	/// the panel holds for the leader (Character.GetPlayerSkillDuration less SkillUpgrade.ItemUpCoolDown %,
+	/// taken at each cast).
 	/// </summary>
 	public void UpgradeSkillDuration(int skillIndex, int skillLevel)
 	{

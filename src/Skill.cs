@@ -52,6 +52,8 @@ public class Skill : MonoBehaviour
 	{
 		_Player = GameObject.Find(gameObject.name).transform;
 		_PlayerCtr = _Player.GetComponent<PlayerControl>();
+		if(_PlayerCtr)
+			_PlayerCtr.LoadOwnData();
 		SetUpgrade(0, 0);
 
 		// Set to -1 after SetUpgrade(0, 0), so the getUpgrade calls made inside it take the lookup

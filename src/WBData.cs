@@ -133,20 +133,17 @@ public static class WBData
 		PlayerPrefs.Save();
 	}
 	
-	// Gold and jewels are kept twice: the secured copy is the one read back, the plain int is the
-	// one LoadingScene.resetGoldJewel checks.
+	// Gold and jewels are kept in the secured store. The plain ints are the old save format, which
+	// LoadingScene.checkData reads (resetGoldJewel) and copies over once; they are not written here,
+	// so a save reset for cheating stays reset when a later step checks them again.
 	public static void SaveGold()
 	{
-		int gold = WBSecurity.GetValue(WBSecurity.eInt.gold);
-		EncryptedPlayerPrefs.SetString("Gold", gold.ToString());
-		PlayerPrefs.SetInt("Gold", gold);
+		EncryptedPlayerPrefs.SetString("Gold", WBSecurity.GetValue(WBSecurity.eInt.gold).ToString());
 	}
 	
 	public static void SaveJewel()
 	{
-		int jewel = WBSecurity.GetValue(WBSecurity.eInt.jewel);
-		EncryptedPlayerPrefs.SetString("Jewel", jewel.ToString());
-		PlayerPrefs.SetInt("Jewel", jewel);
+		EncryptedPlayerPrefs.SetString("Jewel", WBSecurity.GetValue(WBSecurity.eInt.jewel).ToString());
 	}
 	#endregion
 	

@@ -32,7 +32,7 @@ public class Battle2Tests
 		// First clear of stage 1: 500 once, plus a kill bonus of at least 1 a kill.
 		Assert.InRange(Bonus(o), 510, 600);
 		var save = s.Save();
-		Assert.Equal((1000 + Bonus(o)).ToString(), save["Gold"]);
+		Assert.Equal((1000 + Bonus(o)).ToString(), save["enc.Gold"]);
 		Match time = Regex.Match(Fight.Line(o, Fight.Info + "LABEL_Time/text"), @"(\d+) : (\d+)");
 		Assert.Equal((int.Parse(time.Groups[1].Value) * 60 + int.Parse(time.Groups[2].Value)).ToString(), save["StageRecord"].Split(',')[0]);
 		Assert.Equal("1", save["AlienAngelStage"]);
@@ -94,7 +94,7 @@ public class Battle2Tests
 		var save = s.Save();
 		Assert.Equal(score + ",0,0,0,0,0", save["BattleScore"]);
 		Assert.StartsWith("3,990,5,0,0;0," + score + ",", save["Rank"]);
-		Assert.Equal((1000 + Bonus(o)).ToString(), save["Gold"]);
+		Assert.Equal((1000 + Bonus(o)).ToString(), save["enc.Gold"]);
 		Assert.Contains("scene: UpgradeScene", o);
 		Assert.Equal("Ranking", Fight.Line(o, Title));
 		Assert.Equal("active", Fight.Line(o, "UI Root (2D)/Camera/Anchor/DragPanel/RankLocal/RankPanel/Grid/Rank2/RankBlink(Clone)"));

@@ -28,7 +28,7 @@ public class DungeonTests
 	static readonly string[] Enter = { "wait 1", "tap UpgradeScene OnUpTeam " + A + "Panel/HOME/BTN_Team",
 		"tap UpgradeScene OnUpEpicStart " + A + "Panel/TEAM/BTN_Start", "wait 1" };
 
-	// A veteran angel: every member takes the loaded hero's upgrades and level (B50), so the boss falls in seconds.
+	// A veteran angel leads, so the boss falls in seconds.
 	static readonly string[] Strong = { "AlienAngelUpgrade string 10,10,5,0,0,0", "AlienAngelLevel int 29" };
 
 	// The values printed for path, in order.
@@ -91,7 +91,7 @@ public class DungeonTests
 	}
 
 	// Fire leads with skill 1, the angel brings skill 2 (a heal of a share of the time bar). Both
-	// have 60 s of time, and fire's tier adds nothing to the angel's heal (Skill takes the leader's tier).
+	// have 60 s of time, and the angel's heal takes its own tier (0).
 	[Fact]
 	public void SkillOfAnotherMemberMakesItTheLeaderInSlowMotionAndKeepsTheTimeBar()
 	{
@@ -168,12 +168,12 @@ public class DungeonTests
 		switch (Lines(o, Reward + "IMG_Reward")[0])
 		{
 			case "icon_glyph1": Assert.Equal(1, shop[3]); break;
-			case "icon_shop_jewel_1": Assert.Equal("1", save["Jewel"]); break;
+			case "icon_shop_jewel_1": Assert.Equal("1", save["enc.Jewel"]); break;
 			case "icon_glyph0": Assert.Equal(1, shop[2]); break;
 			case "icon_shop_gold_1": Assert.InRange(bonus, 1000, 1200); break;
 			default: Assert.Fail("no reward shown"); break;
 		}
-		Assert.Equal((500 + bonus).ToString(), save["Gold"]);
+		Assert.Equal((500 + bonus).ToString(), save["enc.Gold"]);
 		Assert.Contains("scene: UpgradeScene", o);
 		Assert.Matches(new Regex(@"^09:5\d$"), Lines(o, Timer + "LABEL_Timer")[0]);
 		Assert.Equal("active", Lines(o, Timer + "Cover")[0]);
@@ -192,6 +192,27 @@ public class DungeonTests
 		Assert.Contains("scene: UpgradeScene", o);
 		Assert.Matches(new Regex(@"^01:[34]\d$"), Lines(o, Timer + "LABEL_Timer")[0]);
 		Assert.Equal("100", s.Save()["EpicTimer"]);
+	}
+
+	// Each member's kit takes its own hero's upgrades and tier, whatever hero the lobby shows (here
+	// the angel with every ability at grade 5): Fire's dragon lasts its own 8 s, not 8 x 1.08^4 x 1.1.
+	[Fact]
+	public void EachMembersKitTakesItsOwnHerosDataNotTheLobbysHero()
+	{
+		string o = Save("Team string 4,10,-1", "AlienAngelUpgrade string 0,0,0,5,5,5").Play(Enter.Concat(new[] {
+			"tap GameScene OnDwSkill1", "wait 7.5", "show F_FireDragon(Clone)", "wait 1", "show F_FireDragon(Clone)" }).ToArray());
+		Assert.Equal(new[] { "active", "missing" }, Lines(o, "F_FireDragon(Clone)"));
+	}
+
+	// A swap stops the outgoing leader's skills: the elf's arcane blast, which holds the camera, does not
+	// take it back from the new leader when it would have ended.
+	[Fact]
+	public void ASwapStopsTheOutgoingLeadersSkills()
+	{
+		string o = Save("Team string 3,4,-1").Play(Enter.Concat(new[] { "tap GameScene OnDwSkill1", "wait 0.7", "tap GameScene OnDwSkill2",
+			"drag " + Stick + " 60 0", "wait 3", Where("AlienFire"), Where("CameraPivot"), "show E_ArcaneBlast(Clone)" }).ToArray());
+		Assert.Equal(At(o, "AlienFire"), At(o, "CameraPivot"));
+		Assert.Equal("missing", Lines(o, "E_ArcaneBlast(Clone)")[0]);
 	}
 
 	[Fact]

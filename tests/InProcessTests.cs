@@ -293,6 +293,17 @@ public class InProcessTests
 		Assert.Contains(walk(3), d => near(d, full * 0.6f));
 	}
 
+	// Nothing in this version places the arrow tower (E10); placed near the hero, it shoots its arrow at him.
+	[Fact]
+	public void APlacedArrowTowerShootsTheHero()
+	{
+		Boot(Fight.New(), Fight.Endless);
+		TowerControl tower = new GameObject("Tower").AddComponent<TowerControl>();
+		tower.AttackRng = 8;
+		tower.transform.position = GameScene.Player.position + new Vector3(0, 0, 3);
+		Until(() => GameObject.Find("E_Arrow(Clone)") != null, 2);
+	}
+
 	[Fact]
 	public void APaidPurchaseAddsTheJewelsOfItsTier()
 	{
