@@ -28,7 +28,10 @@ public static class Scenes
 		Engine.Furniture("UI Root (2D)");
 		var lobby = new GameObject("UpgradeScene");
 		// UpgradeScene first: its Awake loads the save and the team before UpgradeSceneEvent.Awake reads them.
-		lobby.AddComponent<global::UpgradeScene>();
+		// Its PlayerLock is the lock mesh shown over a hero not owned.
+		var lockMesh = new GameObject("PlayerLock");
+		lockMesh.AddComponent<MeshRenderer>();
+		lobby.AddComponent<global::UpgradeScene>().PlayerLock = lockMesh;
 		lobby.AddComponent<UpgradeSceneEvent>();
 		AddSounds(lobby, typeof(UpgradeSound.eType));
 		lobby.AddComponent<UpgradeSound>();

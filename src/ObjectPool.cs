@@ -16,16 +16,12 @@ public class ObjectPool : MonoBehaviour
 	// Parent of the pooled (inactive) copies.
 	protected GameObject containerObject;
 
-	protected virtual void Awake()
-	{
-		containerObject = new GameObject(name + "Pooled");
-	}
+	// Each subclass's Awake makes it the shared instance.
+	protected virtual void Awake() { }
 
 	protected virtual void Start()
 	{
-		// Subclasses that skip base.Awake get their container here.
-		if (!containerObject)
-			containerObject = new GameObject(name + "Pooled");
+		containerObject = new GameObject(name + "Pooled");
 
 		pooledObjects = new List<GameObject>[objectPrefabs.Length];
 		for (int index = 0; index < objectPrefabs.Length; index++)

@@ -132,11 +132,6 @@ public class UpgradeScene : MonoBehaviour
 			_row.Find("LABEL_Level").GetComponent<UILabel>().text = _level;
 			_row.Find("LABEL_Limit").GetComponent<UILabel>().enabled = WBSecurity.GetBoolean(i);
 		}
-		
-		if (PlayerLock == null) {
-			PlayerLock = new GameObject("PlayerLock");
-			PlayerLock.AddComponent<MeshRenderer>();
-		}
 	}
 	
 	void Start()

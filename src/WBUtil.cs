@@ -163,26 +163,19 @@ public static class WBUtil
 		tween.Begin(delay, duration);
 	}
 	
-	// Moves go along one local axis ("x", "y" or "z") from -> to.
+	// Moves go along its local x from -> to (the only axis the callers name).
 	public static void SetMoveTween(GameObject go, string axis, float from, float to, float delay, float duration)
 	{
 		TweenPosition tween = go.GetComponent<TweenPosition>();
 		if (!tween) tween = go.AddComponent<TweenPosition>();
 		
 		Vector3 pos = go.transform.localPosition;
-		tween.from = withAxis(pos, axis, from);
-		tween.to = withAxis(pos, axis, to);
+		tween.from = new Vector3(from, pos.y, pos.z);
+		tween.to = new Vector3(to, pos.y, pos.z);
 		tween.delay = delay;
 		tween.duration = duration;
 		tween.Reset();
 		tween.Play(true);
-	}
-	
-	private static Vector3 withAxis(Vector3 v, string axis, float value)
-	{
-		if (axis == "x") return new Vector3(value, v.y, v.z);
-		if (axis == "y") return new Vector3(v.x, value, v.z);
-		return new Vector3(v.x, v.y, value);
 	}
 	
 	// One frame of easing the mover toward the target on the ground (y 0); called every frame in slow motion.
@@ -204,11 +197,13 @@ public static class WBUtil
 	
 	/// <summary>
 	/// Changes the colour of every UISprite and UILabel under its GameObject on real time, like NGUI's
-	/// tweens (windows fade while the game is paused). Each frame covers its share of what is left,
-	/// so every widget moves evenly from where it was when the change started.
+	/// tweens (windows fade while the game is paused), without touching alpha (alpha belongs to the
+	/// window fades). Each frame covers its share of what is left, so every widget moves evenly from
+	/// where it was when the change started.
 	/// </summary>
-	private abstract class WidgetTween : MonoBehaviour
+	private class ColorTween : MonoBehaviour
 	{
+		public Color To;
 		private float _start;
 		private float _end;
 		private float _last;
@@ -221,7 +216,7 @@ public static class WBUtil
 			Update();
 		}
 		
-		protected void Update()
+		void Update()
 		{
 			float now = Time.realtimeSinceStartup;
 			if (now < _start) return;
@@ -237,15 +232,7 @@ public static class WBUtil
 			if (share >= 1f) enabled = false;
 		}
 		
-		protected abstract Color step(Color color, float share);
-	}
-	
-	// Colour without touching alpha (alpha belongs to the window fades).
-	private class ColorTween : WidgetTween
-	{
-		public Color To;
-		
-		protected override Color step(Color c, float share)
+		private Color step(Color c, float share)
 		{
 			return new Color(c.r + (To.r - c.r) * share, c.g + (To.g - c.g) * share, c.b + (To.b - c.b) * share, c.a);
 		}

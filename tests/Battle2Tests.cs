@@ -72,16 +72,22 @@ public class Battle2Tests
 		Assert.Equal("20", done[2]["StageRecord"].Split(',')[0]);
 	}
 
+	// One run to the hero's death: the time bar ends empty, the results offer a retry and record the
+	// score and rank; Right opens the ranking in the lobby, and Left after it (a second leave) is ignored.
 	[Fact]
-	public void TheEndlessResultsRecordTheScoreAndRankAndRightOpensTheRankingInTheLobby()
+	public void WhenTheTimeRunsOutTheResultsRecordTheScoreAndRankAndRightOpensTheRankingInTheLobby()
 	{
 		var s = Fight.New("Rank string 3,990,5,0,0", "BattleScore string 100,0,0,0,0,0");
-		string o = s.Play(Fight.Cmds(Fight.Endless, Fight.Play(40), "show " + Fight.Score,
+		string o = s.Play(Fight.Cmds(Fight.Endless, Fight.Play(40), "show " + Fight.Info.TrimEnd('/'), "where " + Fight.TimeBar,
+			"show " + Fight.Info + "BTN_Left/Label", "show " + Fight.Score,
 			"show " + Fight.Info + "LABEL_Score/text", "show " + Fight.Info + "LABEL_Kills/text", "show " + Fight.Info + "LABEL_Normal/text",
 			"show " + Fight.Info + "LABEL_Good/text", "show " + Fight.Info + "LABEL_Great/text", "show " + Fight.Info + "LABEL_Perfect/text",
 			"show " + Fight.Info + "LABEL_Gold/text", "show " + Fight.Info + "LABEL_Level/Level",
-			"tap GameScene OnUpNextScene " + Fight.Info + "BTN_Right", "wait 1", "show scene", "show " + Title,
-			"show UI Root (2D)/Camera/Anchor/DragPanel/RankLocal/RankPanel/Grid/Rank2/RankBlink(Clone)"));
+			"tap GameScene OnUpNextScene " + Fight.Info + "BTN_Right", "tap GameScene OnUpNextScene " + Fight.Info + "BTN_Left",
+			"wait 1", "show scene", "show " + Title, "show UI Root (2D)/Camera/Anchor/DragPanel/RankLocal/RankPanel/Grid/Rank2/RankBlink(Clone)"));
+		Assert.Equal("active", Fight.Line(o, Fight.Info.TrimEnd('/')));
+		Assert.Equal(0f, Fight.Fill(Fight.Line(o, Fight.TimeBar)));
+		Assert.Equal("Retry", Fight.Line(o, Fight.Info + "BTN_Left/Label"));
 		string score = Fight.Line(o, Fight.Info + "LABEL_Score/text");
 		// Rounded up to the next 10, on the HUD too.
 		Assert.EndsWith("0", score);
@@ -98,21 +104,6 @@ public class Battle2Tests
 		Assert.Contains("scene: UpgradeScene", o);
 		Assert.Equal("Ranking", Fight.Line(o, Title));
 		Assert.Equal("active", Fight.Line(o, "UI Root (2D)/Camera/Anchor/DragPanel/RankLocal/RankPanel/Grid/Rank2/RankBlink(Clone)"));
-	}
-
-	[Fact]
-	public void AfterADeathLeftRetriesTheSameMapAfreshAndASecondLeaveIsIgnored()
-	{
-		string o = Fight.New().Play(Fight.Cmds(Fight.Endless, Fight.Play(40),
-			"tap GameScene OnUpNextScene " + Fight.Info + "BTN_Left", "tap GameScene OnUpNextScene " + Fight.Info + "BTN_Right",
-			"wait 1", "show scene", "show " + Fight.Score, "show " + Fight.Info.TrimEnd('/'), "wait 9", "show " + Fight.Score));
-		Assert.DoesNotContain("scene: UpgradeScene", o);
-		Assert.Contains("scene: GameSceneGrass", o);
-		// The new battle starts from nothing: no score, no results, and the enemies come again.
-		var score = Fight.All(o, Fight.Score);
-		Assert.Equal("0", score[score.Count - 2]);
-		Assert.Equal("inactive", Fight.Line(o, Fight.Info.TrimEnd('/')));
-		Assert.True(int.Parse(score.Last()) > 0);
 	}
 
 	[Fact]

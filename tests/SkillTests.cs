@@ -161,6 +161,7 @@ public class SkillTests
 
 	// K3: Mono's marble ring stays round the hero until its skills are stopped: when the time runs
 	// out in endless play (the result shows at once), and when stage 1 is cleared (it shows 2 s on).
+	// After the death the results' Left retries the map afresh (no score yet).
 	[Theory]
 	[InlineData(false, "GAME OVER", 1)]
 	[InlineData(true, "CLEAR!", 3)]
@@ -170,7 +171,14 @@ public class SkillTests
 		c.AddRange(new[] { "tap GameScene OnDwSkill1", "wait 0.5", "show M_MarbleBase(Clone)" });
 		for (int i = 0; i < 60; i++)
 			c.AddRange(new[] { "wait 1", "show LABEL_Result", "show M_MarbleBase(Clone)" });
+		if (!stage)
+			c.AddRange(new[] { "tap GameScene OnUpNextScene " + Kit.Info + "/BTN_Left", "wait 0.5", "show scene", "wait 1", "show scene", "show " + Kit.Score });
 		List<string> shown = Kit.Lines(Kit.New(7).Play(c.ToArray()));
+		if (!stage)
+		{
+			Assert.Equal(new[] { "scene: LoadingScene", "scene: GameSceneGrass" }, shown.Where(l => l.StartsWith("scene:")));
+			Assert.Equal(Kit.Score + ": 0", shown.Last());
+		}
 		Assert.Equal("M_MarbleBase(Clone): active", shown[0]);
 		int end = shown.IndexOf("LABEL_Result: " + result);
 		Assert.True(end > 0, "no " + result);

@@ -12,8 +12,6 @@ public class HUDText : MonoBehaviour
 	public class Entry
 	{
 		public string text;
-		public Color color;
-		public float scale;
 		public float showTime;	// realtimeSinceStartup when it appears
 		public float endTime;	// realtimeSinceStartup when it is gone
 	}
@@ -25,8 +23,6 @@ public class HUDText : MonoBehaviour
 	{
 		Entry entry = new Entry();
 		entry.text = obj.ToString();
-		entry.color = c;
-		entry.scale = scale;
 		entry.showTime = Time.realtimeSinceStartup + delay;
 		entry.endTime = entry.showTime + stayDuration;
 		entries.Add(entry);

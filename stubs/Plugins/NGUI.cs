@@ -56,21 +56,12 @@ public class UIStretch : MonoBehaviour
 }
 
 /// <summary>
-/// Sends functionName to target (or to its own object when no target is set) with the pressed
-/// button's GameObject when the button is pressed. The host presses it through Send().
+/// The message a button sends when pressed; the game sets its functionName. The host's tap sends
+/// a handler itself (GameHost.Tap).
 /// </summary>
 public class UIButtonMessage : MonoBehaviour
 {
-	public GameObject target;
 	public string functionName;
-
-	public void Send()
-	{
-		if (string.IsNullOrEmpty(functionName))
-			return;
-		GameObject receiver = target ? target : gameObject;
-		receiver.SendMessage(functionName, gameObject);
-	}
 }
 
 /// <summary>

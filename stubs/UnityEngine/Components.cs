@@ -109,11 +109,9 @@ namespace UnityEngine
 		public int avoidancePriority = 50;
 		Vector3 _destination;
 		bool _moving;
-		public Vector3 destination { get { return _destination; } }
 		public bool SetDestination(Vector3 target) { _destination = new Vector3(target.x, 0, target.z); _moving = true; return true; }
 		public void Stop() { _moving = false; }
 		public void Stop(bool stopUpdates) { _moving = false; }
-		public void Resume() { _moving = true; }
 		internal override void EngineUpdate()
 		{
 			if (!enabled || !_moving || !updatePosition) return;
@@ -140,7 +138,6 @@ namespace UnityEngine
 		float _stateTime;
 
 		public float GetFloat(string name) { float v; return _values.TryGetValue(name, out v) ? v : 0; }
-		public bool GetBool(string name) { return GetFloat(name) != 0; }
 		public void SetFloat(string name, float value) { Set(name, value); }
 		public void SetBool(string name, bool value) { Set(name, value ? 1 : 0); }
 		public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex) { return new AnimatorStateInfo { state = _state }; }

@@ -101,7 +101,6 @@ namespace UnityEngine
 		public static void ApplicationPause(bool paused) { Broadcast("OnApplicationPause", paused); }
 		public static void ApplicationQuit() { Broadcast("OnApplicationQuit", null); QuitRequested = true; }
 		public static void PressKey(KeyCode key) { keyUp = key; }
-		public static string LoadedLevel { get { return loadedLevel; } }
 
 		// An object by its path (or plain name), an active one first, else an inactive one; nothing is
 		// made here, neither furniture nor a blank object's child.
@@ -185,7 +184,6 @@ namespace UnityEngine
 		}
 
 		// Awake (first time) and OnEnable for a tree that has just become active or been made.
-		internal static void Awaken(GameObject root) { Activate(root); }
 		internal static void Activate(GameObject go)
 		{
 			if (go.isAsset || go.destroyed || !go.activeInHierarchy) return;
@@ -262,7 +260,7 @@ namespace UnityEngine
 			_building = true;
 			try { Scenes[name](); }
 			finally { _building = false; }
-			foreach (GameObject go in _objects.Skip(first).Where(g => g.transform.parent == null).ToArray()) Awaken(go);
+			foreach (GameObject go in _objects.Skip(first).Where(g => g.transform.parent == null).ToArray()) Activate(go);
 		}
 
 		// ---- messages ----

@@ -54,7 +54,7 @@ namespace UnityEngine
 			if (place != null) place(copy);
 			foreach (var pair in map)
 				if (pair.Key is Component && !(pair.Key is Transform)) CopyFields((Component)pair.Key, (Component)pair.Value, map);
-			Engine.Awaken(copy);
+			Engine.Activate(copy);
 			return original is GameObject ? copy : map[original];
 		}
 
@@ -126,7 +126,6 @@ namespace UnityEngine
 	}
 
 	[AttributeUsage(AttributeTargets.Field)] public sealed class HideInInspector : Attribute { }
-	[AttributeUsage(AttributeTargets.Field)] public sealed class SerializeField : Attribute { }
 	[AttributeUsage(AttributeTargets.Class, AllowMultiple = true)]
 	public sealed class RequireComponent : Attribute
 	{

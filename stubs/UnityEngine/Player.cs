@@ -22,7 +22,6 @@ namespace UnityEngine
 		public static void OpenURL(string url) { Engine.Out.WriteLine("open URL: " + url); }
 		public static void Quit() { Engine.QuitRequested = true; }
 		public static NetworkReachability internetReachability { get { return NetworkReachability.ReachableViaLocalAreaNetwork; } }
-		public static SystemLanguage systemLanguage { get { return SystemLanguage.English; } }
 	}
 
 	public enum NetworkReachability { NotReachable, ReachableViaCarrierDataNetwork, ReachableViaLocalAreaNetwork }

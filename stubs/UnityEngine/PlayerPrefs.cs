@@ -81,6 +81,5 @@ namespace UnityEngine
 		public static string GetString(string key, string defaultValue) { return Get(key, "string") ?? defaultValue; }
 		public static bool HasKey(string key) { return Store.ContainsKey(key); }
 		public static void DeleteKey(string key) { if (Store.Remove(key)) Save(); }
-		public static void DeleteAll() { Store.Clear(); Save(); }
 	}
 }
