@@ -59,7 +59,7 @@ namespace UnityEngine
 			Debug.Log("Coroutine '" + methodName + "' couldn't be started!");
 			return null;
 		}
-		public void StopCoroutine(string methodName) { Engine.StopCoroutines(this, methodName); }
+		public void StopCoroutine(string methodName) { Engine.StopCoroutine(this, methodName); }
 
 		public static void print(object message) { Debug.Log(message); }
 	}

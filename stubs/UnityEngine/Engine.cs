@@ -328,9 +328,9 @@ namespace UnityEngine
 			return r.handle;
 		}
 
-		internal static void StopCoroutines(MonoBehaviour owner, string name)
+		internal static void StopCoroutine(MonoBehaviour owner, string name)
 		{
-			foreach (Routine r in _routines.Where(r => r.owner == owner && (name == null || r.name == name)).ToArray())
+			foreach (Routine r in _routines.Where(r => r.owner == owner && r.name == name).ToArray())
 			{ r.handle.done = true; _routines.Remove(r); }
 		}
 
