@@ -99,6 +99,9 @@ public class BallEnemyBomb : BallEnemy {
 
 	public override void SetSlowMove(float slowSpeed, float duration)
 	{				
+		// The time flown is rescaled with the speed, so the bomb goes on from the same point of
+		// its arc.
+		_deltaTime *= _VarSpeed / (MoveSpeed * slowSpeed);
 	 	_VarSpeed = MoveSpeed * slowSpeed;
 		// Slowing stretches the total flight time, so the arc advances more slowly. returnSpeed
 		// restores it after duration.
@@ -111,6 +114,7 @@ public class BallEnemyBomb : BallEnemy {
 	{
 		yield return new WaitForSeconds(delayTime);
 		
+		_deltaTime *= _VarSpeed / MoveSpeed;
 		_VarSpeed = MoveSpeed;
 		_moveTime = _distance / MoveSpeed;	
 	}

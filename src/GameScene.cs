@@ -600,7 +600,7 @@ public class GameScene : MonoBehaviour {
 			if (Character.GameMode == Character.eGameMode.stage || Character.GameMode == Character.eGameMode.dungeon) {
 				if (itemName == "DropDrink")
 					return;
-				else if (itemName.Contains("DropShot") && _multiShotCount == Character.ItemMultishotLimit)
+				else if (itemName.Contains("DropShot") && _multiShotCount >= Character.ItemMultishotLimit)
 					return;
 			}
 			
@@ -1070,9 +1070,9 @@ public class GameScene : MonoBehaviour {
 
 		// The enemy is placed 10 units up and dropped to navPos later. When the pool is empty it
 		// is created fresh and renamed, because later checks match on the name.
-		GameObject enemyObj = ObjectPoolEnemy.enemy.GetObjectForType(Character.GetEnemyTypeName(type), new Vector3(posx, 10, posz), Quaternion.identity, true);
+		GameObject enemyObj = ObjectPoolEnemy.enemy.GetObjectForType(Character.GetEnemyTypeName(type), new Vector3(navPos.x, 10, navPos.z), Quaternion.identity, true);
 		if (!enemyObj) {
-			enemyObj = ObjectPoolEnemy.enemy.GetObjectForType(Character.GetEnemyTypeName(type), new Vector3(posx, 10, posz), Quaternion.identity, false);
+			enemyObj = ObjectPoolEnemy.enemy.GetObjectForType(Character.GetEnemyTypeName(type), new Vector3(navPos.x, 10, navPos.z), Quaternion.identity, false);
 			enemyObj.name = Character.GetEnemyTypeName(type);
 		}
 		

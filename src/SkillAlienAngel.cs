@@ -88,10 +88,11 @@ public class SkillAlienAngel : Skill
 			// The last tick spawns no ball, so the visual ends as damage finishes.
 			if (i < count - 1)
 			{
-				// Same offset on x and z, so balls fall along a diagonal within rng minus 1.5 of
-				// the center.
+				// Offsets on x and z of their own, so balls fall across the square within rng minus
+				// 1.5 of the center.
 				float pos = UnityEngine.Random.Range(0f, (HolyRainRng - 1.5f) * 2f) - (HolyRainRng - 1.5f);
-				Instantiate(A_HolyRainBall, new Vector3(_holyRainPos.x + pos, 12f, _holyRainPos.z + pos), A_HolyRainBall.transform.rotation);
+				float posZ = UnityEngine.Random.Range(0f, (HolyRainRng - 1.5f) * 2f) - (HolyRainRng - 1.5f);
+				Instantiate(A_HolyRainBall, new Vector3(_holyRainPos.x + pos, 12f, _holyRainPos.z + posZ), A_HolyRainBall.transform.rotation);
 			}
 			yield return new WaitForSeconds(delayTime);
 			foreach (GameObject enemy in GameScene.ArrEnemy)

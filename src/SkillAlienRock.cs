@@ -199,9 +199,9 @@ public class SkillAlienRock : Skill
 		_shiedCnt = ShieldCnt;
 		for (int i=0; i<ShieldCnt; i++)
 		{
-			// This is integer division before the multiply, so with 3 shields deg is 0, 120, 240,
-			// and with 7 the step is 51 rather than 51.4.
-			float deg = 360/ShieldCnt * i;
+			// Even steps round the ring: with 3 shields deg is 0, 120, 240, and with 7 the step is
+			// 51.4.
+			float deg = 360f/ShieldCnt * i;
 			float rad = deg * Mathf.Deg2Rad;
 			Transform shield = ((GameObject)Instantiate(R_Shield)).transform;
 			shield.parent = _shieldBase;

@@ -54,7 +54,8 @@ public class TowerControl : MonoBehaviour
 
 		// 타겟설정
 
-		if (_isAttacking == false && ((_target == false || _targetCtr.IsDead))) {
+		// A target out of reach is chosen again, so the player who comes within reach is taken.
+		if (_isAttacking == false && ((_target == false || _targetCtr.IsDead || Vector3.Distance(_target.position, thisTransform.position) > AttackRng))) {
 			setTarget(); 
 		}
 

@@ -23,9 +23,10 @@ public class InProcessTests
 	static readonly string RepoRoot = typeof(Session).Assembly.GetCustomAttributes<AssemblyMetadataAttribute>().First(a => a.Key == "RepoRoot").Value;
 
 	// A fresh launch on the session's save, then the commands. The statics that outlive a boot go
-	// back to their launch values: LoadingScene's intro flag and next scene, the lobby's first menu.
+	// back to their launch values: LoadingScene's intro flag and next scene, the lobby's first menu, the hero.
 	static void Boot(Session s, params string[] commands)
 	{
+		Character.Player = Character.ePlayer.angel;
 		Directory.SetCurrentDirectory(RepoRoot);
 		typeof(LoadingScene).GetField("_intro", Hidden).SetValue(null, true);
 		typeof(LoadingScene).GetField("_nextSceneName", Hidden).SetValue(null, "UpgradeScene");
@@ -293,15 +294,44 @@ public class InProcessTests
 		Assert.Contains(walk(3), d => near(d, full * 0.6f));
 	}
 
-	// Nothing in this version places the arrow tower (E10); placed near the hero, it shoots its arrow at him.
+	// Nothing in this version places the arrow tower (E10). Placed beyond the dark hero's infernal, out
+	// of reach of both, it takes the nearer infernal; kept beside the hero, the infernal out of reach on
+	// his other side, it turns to him and shoots its arrow.
 	[Fact]
 	public void APlacedArrowTowerShootsTheHero()
 	{
-		Boot(Fight.New(), Fight.Endless);
+		Boot(Kit.New(2), Kit.Battle(2).Concat(new[] { "tap GameScene OnDwSkill3", "wait 0.7" }).ToArray());
+		Transform bot = GameScene.ArrBot[0].transform;
+		Func<Vector3> away = () => (bot.position - GameScene.Player.position).normalized;
+		Until(() => Vector3.Distance(bot.position, GameScene.Player.position) > 2, 5);
 		TowerControl tower = new GameObject("Tower").AddComponent<TowerControl>();
-		tower.AttackRng = 8;
-		tower.transform.position = GameScene.Player.position + new Vector3(0, 0, 3);
-		Until(() => GameObject.Find("E_Arrow(Clone)") != null, 2);
+		tower.AttackRng = 2;
+		tower.transform.position = bot.position + away() * 3;
+		Do("wait 0.03");
+		Until(() =>
+		{
+			tower.transform.position = GameScene.Player.position - away();
+			return GameObject.Find("E_Arrow(Clone)") != null;
+		}, 2);
+	}
+
+	// A soldier's bomb that flies into the elf's barrier is slowed mid-flight: it goes on along its
+	// arc from where it is, at its slower pace, and on at full pace once the barrier ends.
+	[Fact]
+	public void ASlowedBombGoesOnAlongItsArc()
+	{
+		Boot(Kit.New(4), Kit.Battle(4).Concat(new[] { "tap GameScene OnDwSkill2", "wait 0.3" }).ToArray());
+		Vector3 from = GameScene.Player.position + new Vector3(6, 1, 0);
+		var bomb = (GameObject)GameObject.Instantiate(WBSource.GetBall(WBSource.eBall.enemyBomb), from, Quaternion.LookRotation(GameScene.Player.position - from));
+		bomb.GetComponent<BallEnemy>().Target = GameScene.Player;
+		float y = bomb.transform.position.y;
+		Until(() =>
+		{
+			if (bomb == null) return true;
+			Assert.True(Math.Abs(bomb.transform.position.y - y) < 0.3f, "the bomb jumped from " + y + " to " + bomb.transform.position.y);
+			y = bomb.transform.position.y;
+			return false;
+		}, 10);
 	}
 
 	[Fact]
