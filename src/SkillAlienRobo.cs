@@ -145,15 +145,14 @@ public class SkillAlienRobo : Skill
 	
 	private void oilBreath()
 	{
+		// Restarting cancels a running breath and removes its effect and puddle, so a recast
+		// begins a fresh 0.5 s delay and duration.
 		oilBreathStop();
 		// The position is taken at cast time, so the puddle stays put while the player moves.
 		_oilBreathPos = _Player.position;
 		GameObject fx = (GameObject)Instantiate(B_OilBreath, _Player.position, Quaternion.identity);
 		fx.transform.parent = _Player;
 		
-		// Restarting cancels a running breath and removes its effect and puddle, so a recast
-		// begins a fresh 0.5 s delay and duration.
-		StopCoroutine("oilBreathStart");
 		StartCoroutine("oilBreathStart", 0.5f);
 	}
 	
