@@ -1,5 +1,5 @@
-// Issue 10: the dungeon started from the lobby's team menu (OnUpEpicStart): the party and its leader
-// swap (G2), the boss (E6) and the reward box (G10), played through the host.
+// The dungeon started from the lobby's team menu (OnUpEpicStart): the party and its leader
+// swap, the boss and the reward box, played through the host.
 using System;
 using System.Collections.Generic;
 using System.Globalization;

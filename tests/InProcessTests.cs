@@ -1,8 +1,8 @@
 // The game run in the test's own process (GameHost.Boot/Execute): played through the host's
-// commands as a player would, then its own state read directly. Issue 5: the branches a host
-// session cannot see (critical damage, the multishot limit, no drop on a drop), G3 spawning, the
-// E3 slow, G14, O1 and G16;
-// issue 3: a paid purchase (only a test's own call makes the billing stand-in pay).
+// commands as a player would, then its own state read directly: the branches a host session cannot
+// see (critical damage, the multishot limit, no drop on a drop), map pieces in the camera's way,
+// the sound options, the scene's statics, endless spawning, the enemy's slow, the arrow tower, the
+// slowed bomb, and a paid purchase (only a test's own call makes the billing stand-in pay).
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -294,7 +294,7 @@ public class InProcessTests
 		Assert.Contains(walk(3), d => near(d, full * 0.6f));
 	}
 
-	// Nothing in this version places the arrow tower (E10). Placed beyond the dark hero's infernal, out
+	// Nothing in this version places the arrow tower. Placed beyond the dark hero's infernal, out
 	// of reach of both, it takes the nearer infernal; kept beside the hero, the infernal out of reach on
 	// his other side, it turns to him and shoots its arrow.
 	[Fact]

@@ -1,4 +1,4 @@
-// Issue 3: the lobby's start-up, menus, heroes, purchases, upgrades, shop and currency (U1-U7, U21),
+// The lobby's start-up, menus, heroes, purchases, upgrades, shop and currency,
 // played through the host with taps on UpgradeSceneEvent's handlers.
 using System;
 using System.Text.RegularExpressions;

@@ -1,6 +1,6 @@
-// Issue 8: hero skills, part 1: the skill buttons (UseSkill's locks, cool-downs and blocks), the kits
-// Angel..Mono, their values by upgrades and tier in the lobby's info popup (K1, U14), skills stopped
-// on death and at a stage's end (K3) and the dark hero's bots (E9). Skills are unlocked with the
+// Hero skills: the skill buttons (UseSkill's locks, cool-downs and blocks), the kits
+// Angel..Mono, their values by upgrades and tier in the lobby's info popup, skills stopped
+// on death and at a stage's end and the dark hero's bots. Skills are unlocked with the
 // battle's own debug handler GameScene.OnClickAllSkill.
 using System.Collections.Generic;
 using System.Linq;
@@ -130,7 +130,7 @@ public class SkillTests
 			Kit.Lines(Kit.New(3).Play(c.ToArray())).Select(l => l.Substring(l.IndexOf(':') + 2)));
 	}
 
-	// U14 and K1: the dark hero (tier 2) with attack 3, armor 2, move 5 (its cap), abilities 2, 0, 5
+	// The dark hero (tier 2) with attack 3, armor 2, move 5 (its cap), abilities 2, 0, 5
 	// (the third at its cap). Each row shows its value now and after one more grade; none at a cap.
 	[Fact]
 	public void TheUpgradeInfoPopupShowsEachRowsValueNowAndNextWithTheKitsValuesByUpgradesAndTier()
@@ -159,7 +159,7 @@ public class SkillTests
 			"Duration", "18.1", "sec", "", "inactive", "inactive" }, shown);
 	}
 
-	// K3: Mono's marble ring stays round the hero until its skills are stopped: when the time runs
+	// Mono's marble ring stays round the hero until its skills are stopped: when the time runs
 	// out in endless play (the result shows at once), and when stage 1 is cleared (it shows 2 s on).
 	// After the death the results' Left retries the map afresh (no score yet).
 	[Theory]

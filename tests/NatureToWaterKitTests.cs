@@ -1,12 +1,12 @@
-// Issue 9: hero skills, part 2: the kits Nature..Water, cast in a battle as in SkillTests (Kit.Check).
+// Hero skills: the kits Nature..Water, cast in a battle as in SkillTests (Kit.Check).
 using Xunit;
 
-public class Skill2Tests
+public class NatureToWaterKitTests
 {
 	// Nature: entangle roots and hurts; a mine lies, sneak ends. Ninja: shuriken rain; wind blast and
 	// smoke cover end. Orc: the time bomb goes off after its beeps; fireworks stun, then end; mines
 	// lie. Robo: rockets; the oil and the vehicle form end. Rock: shock wave; each hit on the shield
-	// breaks a piece (PlaySpecial, K4), the quake stuns, both end. Thunder: the two bots fight (E9)
+	// breaks a piece (PlaySpecial), the quake stuns, both end. Thunder: the two bots fight
 	// and leave, the ring ends; bolts. Water: the whale; the spear buff and the force field end.
 	[Theory]
 	[InlineData(8, new[] { "3 0.3 N_Entangle(Clone)=active 1.7 N_EntangleFloor(Clone)=active", "1 0.5 N_Mine(Clone)=active", "2 0.5 N_Sneak(Clone)=active" },

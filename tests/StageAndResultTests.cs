@@ -1,10 +1,10 @@
-// Issue 6: stage waves and clear, the results window, pause and leaving, potions and the battle's
-// tutorials (G3 stage, G7-G9, G11, G13), played through the host.
+// Stage waves and clear, the results window, pause and leaving, potions and the battle's
+// tutorials, played through the host.
 using System.Linq;
 using System.Text.RegularExpressions;
 using Xunit;
 
-public class Battle2Tests
+public class StageAndResultTests
 {
 	const string Remain = Fight.C + "LABEL_Remain";
 	const string Title = "UI Root (2D)/Camera/Anchor/Panel/TOP/LABEL_Title";
