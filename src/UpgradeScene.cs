@@ -408,7 +408,7 @@ public class UpgradeScene : MonoBehaviour
 		if (_glyphPrice[_glyph] > WBSecurity.GetValue(_pay)) return;
 		
 		UpgradeSound.Play(UpgradeSound.eType.gold);
-		WBSecurity.SetValue((WBSecurity.eInt)(_glyph + 3), 1);
+		WBSecurity.SetValue(WBSecurity.eInt.glyph + _glyph, 1);
 		WBData.ShopItemSave();
 		if (_glyph == 0) SetGold(-_glyphPrice[_glyph]);
 		else SetJewel(-_glyphPrice[_glyph]);
@@ -419,7 +419,7 @@ public class UpgradeScene : MonoBehaviour
 	{
 		for (int i = 0; i < 2; i++) {
 			_shopItem[i].Find("LABEL_Count").GetComponent<UILabel>().text = "X " + WBData.ShopItem[i];
-			_shopGlyph[i].Find("LABEL_Count").GetComponent<UILabel>().text = "X " + WBSecurity.GetValue((WBSecurity.eInt)(i + 3));
+			_shopGlyph[i].Find("LABEL_Count").GetComponent<UILabel>().text = "X " + WBSecurity.GetValue(WBSecurity.eInt.glyph + i);
 		}
 		refreshMoney();
 	}

@@ -105,10 +105,10 @@ public class UpgradeSceneEvent : MonoBehaviour
 		
 		// 팀영웅 초기화
 		for (int i = 0; i < Character.PlayerList.Length; i++) {
-			Transform _heroNum = GameObject.Find ("UI Root (2D)/Camera/Anchor/PopupPanel/POPUP/TeamHeroes/Hero" + (i+1)).transform;
-			_teamHeroIcon[i] = _heroNum.Find ("IMG").GetComponent<UISprite>();
-			_teamHeroLevel[i] = _heroNum.Find ("LABEL_Level").GetComponent<UILabel>();
-			_teamHeroLimit[i] = _heroNum.Find ("LABEL_Limit").GetComponent<UILabel>();
+			Transform _heroRow = GameObject.Find ("UI Root (2D)/Camera/Anchor/PopupPanel/POPUP/TeamHeroes/Hero" + (i+1)).transform;
+			_teamHeroIcon[i] = _heroRow.Find ("IMG").GetComponent<UISprite>();
+			_teamHeroLevel[i] = _heroRow.Find ("LABEL_Level").GetComponent<UILabel>();
+			_teamHeroLimit[i] = _heroRow.Find ("LABEL_Limit").GetComponent<UILabel>();
 		}
 		
 		// 스테이지 버튼 초기화
@@ -116,13 +116,13 @@ public class UpgradeSceneEvent : MonoBehaviour
 		// Each battle map needs five best-stage levels per step. Map i opens only if the previous
 		// map has a score above 0 and bestStage / 5 >= i. A best stage of 12 gives 2, so at most
 		// maps 1 to 3 are open.
-		int _stageList = _stageMax / 5;
+		int _lastOpenMap = _stageMax / 5;
 		for (int i = 0; i < 6; i++) {
 			Transform _wMap = GameObject.Find ("UI Root (2D)/Camera/Anchor/DragPanel/MapBattle/BattlePanel/Grid/WIN_Map" + (i+1)).transform;
 			bool _buttonOn = false;
 			if (i == 0) _buttonOn = true;
 			else if (WBData.BattleScore[i-1] > 0) _buttonOn = true;
-			if (_buttonOn && _stageList >= i) {
+			if (_buttonOn && _lastOpenMap >= i) {
 				_wMap.Find ("IMG_WinCover").GetComponent<UISprite>().enabled = false;
 				_wMap.Find ("BTN_Start").collider.enabled = true;
 			}
@@ -130,12 +130,12 @@ public class UpgradeSceneEvent : MonoBehaviour
 				_wMap.Find ("IMG_WinCover").GetComponent<UISprite>().enabled = true;
 				_wMap.Find ("BTN_Start").collider.enabled = false;
 			}
-			UILabel _wSocre = _wMap.Find ("LABEL_Score").GetComponent<UILabel>();
-			_wSocre.text = WBData.BattleScore[i].ToString();
+			UILabel _wScore = _wMap.Find ("LABEL_Score").GetComponent<UILabel>();
+			_wScore.text = WBData.BattleScore[i].ToString();
 		}
 		
 		// 튜토리얼 퀘스트
-		if (WBData.Tutorial[9] == false && _stageMax < 3)
+		if (WBData.Tutorial[(int)Character.eTutorial.review] == false && _stageMax < 3)
 			_popupQuest.transform.Find ("Q3").gameObject.SetActive(false);
 		DisableQuest(Character.eTutorial.review);
 		DisableQuest(Character.eTutorial.facebook);
@@ -549,8 +549,8 @@ public class UpgradeSceneEvent : MonoBehaviour
 		else if (pGo.name.Contains("Stage")) {
 			// There are five stages per map, placed on menu values 11..16. A stage level of 12
 			// gives 11 + 2 = 13, and anything past the sixth map stays on 16.
-			int _mapType = 11 + WBData.GameStageLevel / 5;
-			if (_mapType > 16) _mapType = 16;
+			int _mapType = (int)UpgradeScene.eMenu.mapStage1 + WBData.GameStageLevel / 5;
+			if (_mapType > (int)UpgradeScene.eMenu.mapStage6) _mapType = (int)UpgradeScene.eMenu.mapStage6;
 			goMainMenu(pGo, (UpgradeScene.eMenu)_mapType, WBLanguage.GetUpgradeBtn(9));
 			stageMapCover(_mapType);
 			
@@ -567,7 +567,7 @@ public class UpgradeSceneEvent : MonoBehaviour
 	{
 		// The button name carries the map number from its eighth character on. A number of 3 opens
 		// menu value 13.
-		int _mapType = 11 + int.Parse(pGo.name.Substring(7)) - 1;
+		int _mapType = (int)UpgradeScene.eMenu.mapStage1 + int.Parse(pGo.name.Substring(7)) - 1;
 		goMainMenu(pGo, (UpgradeScene.eMenu)_mapType, WBLanguage.GetUpgradeBtn(9));
 		stageMapCover(_mapType);
 	}
@@ -577,7 +577,7 @@ public class UpgradeSceneEvent : MonoBehaviour
 		// This converts back to a 0-based map. Stage slot i of map m is stage m*5 + i; for
 		// example, map 2, slot 3 is stage 13. A slot stays covered while GameStageLevel is below
 		// that number.
-		mapType -= 11;
+		mapType -= (int)UpgradeScene.eMenu.mapStage1;
 		
 		_mapBanner.spriteName = "map_banner" + mapType;
 		_mapLabel.text = WBLanguage.GetMapName(mapType);
@@ -771,7 +771,7 @@ public class UpgradeSceneEvent : MonoBehaviour
 			UILabel _heroReady = _heroTrans.Find ("LABEL_Ready").GetComponent<UILabel>();
 			
 			UISprite _itemSprite = _heroTrans.Find ("IMG_Amr").GetComponent<UISprite>();
-			UILabel _itemName2 = _heroTrans.Find ("LABEL_GiAvr").GetComponent<UILabel>();
+			UILabel _itemLabel = _heroTrans.Find ("LABEL_GiAvr").GetComponent<UILabel>();
 			
 			// 팀에 구성된 영웅 표시
 			for (int j = 0; j < 3; j++) {
@@ -792,12 +792,12 @@ public class UpgradeSceneEvent : MonoBehaviour
 			// 영웅의 아이템 획득 정보
 			if (_itemName == string.Empty) {
 				_itemSprite.enabled = false;
-				_itemName2.enabled = false;
+				_itemLabel.enabled = false;
 			}
 			else {
 				_itemSprite.enabled = true;
-				_itemName2.enabled = true;
-				_itemName2.text = _itemName;
+				_itemLabel.enabled = true;
+				_itemLabel.text = _itemName;
 			}
 		}
 	}
@@ -820,11 +820,11 @@ public class UpgradeSceneEvent : MonoBehaviour
 				GameScene.ArrPartyNum[_teamHeroNum-1] = -1;
 			}
 			else {
-				int _popupCheck = -1;
+				int _fromSlot = -1;
 				for (int i = 0; i < 3; i++)
 				{
 					if (GameScene.ArrPartyNum[i] == (int)Character.PlayerList[_heroNumber]) {
-						_popupCheck = i;
+						_fromSlot = i;
 						break;
 					}
 				}
@@ -832,7 +832,7 @@ public class UpgradeSceneEvent : MonoBehaviour
 				// The chosen hero is already in some slot. If the current slot holds a hero, the
 				// two swap places. If the current slot is empty, the click is ignored and the
 				// popup stays open.
-				if (_popupCheck > -1) {
+				if (_fromSlot > -1) {
 					if (GameScene.ArrPartyNum[_teamHeroNum-1] != -1) {
 						int _swap = GameScene.ArrPartyNum[_teamHeroNum-1];
 						GameScene.ArrPartyNum[_teamHeroNum-1] = (int)Character.PlayerList[_heroNumber];
@@ -840,10 +840,10 @@ public class UpgradeSceneEvent : MonoBehaviour
 						
 						// The displaced hero moves into the slot the chosen hero came from.
 						// Picking the hero already in this slot writes the same value back.
-						GameScene.ArrPartyNum[_popupCheck] = _swap;
+						GameScene.ArrPartyNum[_fromSlot] = _swap;
 						for (int i = 0; i < Character.PlayerList.Length; i++) {
 							if (_swap == (int)Character.PlayerList[i]) {
-								selectTeamHero(_popupCheck+1, i);
+								selectTeamHero(_fromSlot+1, i);
 								break;
 							}
 						}
@@ -945,7 +945,7 @@ public class UpgradeSceneEvent : MonoBehaviour
 				// A stored value v shows "+(v-1)" in glyph colour v-2. For example, v = 4 shows
 				// "+3" in colour index 2.
 				if (WBData.GameItem[i,2] > 1) {
-					glypyLabelColor(_trans.Find ("GameItem"+(i+1)+"/LABEL_Count").GetComponent<UILabel>(),
+					glyphLabelColor(_trans.Find ("GameItem"+(i+1)+"/LABEL_Count").GetComponent<UILabel>(),
 						WBData.GameItem[i,2]-2, "+" + (WBData.GameItem[i,2]-1));
 					_trans.Find ("GameItem"+(i+1)+"/IMG_Amr").GetComponent<UISprite>().enabled = true;
 				} else {
@@ -1020,13 +1020,13 @@ public class UpgradeSceneEvent : MonoBehaviour
 		}
 		
 		if (_upgradeLevel > 0) {
-			glypyLabelColor(_trans.Find ("LABEL_Title").GetComponent<UILabel>(), _upgradeLevel-1);
-			glypyLabelColor(_trans.Find ("LABEL_Count").GetComponent<UILabel>(), _upgradeLevel-1, "+"+_upgradeLevel);
-			glypyLabelColor(pGo.transform.Find("LABEL_Count").GetComponent<UILabel>(), _upgradeLevel-1, "+"+_upgradeLevel);
+			glyphLabelColor(_trans.Find ("LABEL_Title").GetComponent<UILabel>(), _upgradeLevel-1);
+			glyphLabelColor(_trans.Find ("LABEL_Count").GetComponent<UILabel>(), _upgradeLevel-1, "+"+_upgradeLevel);
+			glyphLabelColor(pGo.transform.Find("LABEL_Count").GetComponent<UILabel>(), _upgradeLevel-1, "+"+_upgradeLevel);
 			pGo.transform.Find ("IMG_Amr").GetComponent<UISprite>().enabled = true;
 			_trans.Find ("IMG_Amr").GetComponent<UISprite>().enabled = true;
 		} else {
-			glypyLabelColor(_trans.Find ("LABEL_Title").GetComponent<UILabel>());
+			glyphLabelColor(_trans.Find ("LABEL_Title").GetComponent<UILabel>());
 			_trans.Find ("LABEL_Count").GetComponent<UILabel>().text = string.Empty;
 			pGo.transform.Find ("LABEL_Count").GetComponent<UILabel>().text = string.Empty;
 			pGo.transform.Find ("IMG_Amr").GetComponent<UISprite>().enabled = false;
@@ -1088,10 +1088,10 @@ public class UpgradeSceneEvent : MonoBehaviour
 		// The parent is named "Glyph1" or "Glyph2". Substring(5) gives 1 or 2, so 0 means a normal
 		// glyph and 1 a blessed one. Its count lives at value index 3 + that number, the same
 		// mapping displayGlyphCount uses.
-		int _getUpgrade = int.Parse (pGo.transform.parent.name.Substring (5)) - 1 ;
+		int _glyphType = int.Parse (pGo.transform.parent.name.Substring (5)) - 1 ;
 		
 		// 업그레이드 갯수가 0 일때 아이템 강화 페이지로 이동
-		if (WBSecurity.GetValue ((WBSecurity.eInt)(_getUpgrade + 3)) == 0) {
+		if (WBSecurity.GetValue (WBSecurity.eInt.glyph + _glyphType) == 0) {
 			// With no glyphs left, this jumps to the item shop. checkPopup is false because the
 			// glyph popup is open and would otherwise block the jump.
 			goMainMenu (pGo, UpgradeScene.eMenu.item, WBLanguage.GetUpgradeBtn (3), false);
@@ -1106,20 +1106,20 @@ public class UpgradeSceneEvent : MonoBehaviour
 			glyphUpgrading ();
 			
 			// 인증을 바꾸는 것과 업그레이드 갯수의 증감을 조작
-			WBSecurity.SetValue ((WBSecurity.eInt)(_getUpgrade + 3), -1, false);
+			WBSecurity.SetValue (WBSecurity.eInt.glyph + _glyphType, -1, false);
 			WBData.ShopItemSave ();
-			UILabel _seEffect = _itemGlyphCount[_getUpgrade];
+			UILabel _shopCount = _itemGlyphCount[_glyphType];
 			
-			string _glyphStr = "X " + WBSecurity.GetValue ((WBSecurity.eInt)(_getUpgrade + 3));
+			string _glyphStr = "X " + WBSecurity.GetValue (WBSecurity.eInt.glyph + _glyphType);
 			pGo.transform.parent.Find ("LABEL_Count").GetComponent<UILabel> ().text = _glyphStr;
-			_seEffect.text = _glyphStr;
+			_shopCount.text = _glyphStr;
 			
 			// Stored item values 1..9 map to chance table indexes 0..8. The same nine entries are
 			// listed in the glyph info popup.
-			int _upType = WBData.GameItem [_selectGameItem, 2] - 1;
+			int _chanceIndex = WBData.GameItem [_selectGameItem, 2] - 1;
 			int _upChance = 0;
-			if (_getUpgrade == 0) _upChance = Character.GlyphChance [_upType];
-			else _upChance = Character.BlessedGlyphChance [_upType];
+			if (_glyphType == 0) _upChance = Character.GlyphChance [_chanceIndex];
+			else _upChance = Character.BlessedGlyphChance [_chanceIndex];
 			
 			// 튜토리얼
 			if (WBData.Tutorial [13]) { 		// 튜토리얼이 진행중일때
@@ -1151,10 +1151,10 @@ public class UpgradeSceneEvent : MonoBehaviour
 	
 	public void OnUpGlyphIcon (GameObject pGo)
 	{
-		int _getUpgrade = int.Parse (pGo.transform.parent.name.Substring (5)) - 1;
+		int _glyphType = int.Parse (pGo.transform.parent.name.Substring (5)) - 1;
 		
 		// 빛나는 - 아이콘
-		if (WBSecurity.GetValue ((WBSecurity.eInt)(_getUpgrade + 3)) == 0) {
+		if (WBSecurity.GetValue (WBSecurity.eInt.glyph + _glyphType) == 0) {
 			goMainMenu (pGo, UpgradeScene.eMenu.item, WBLanguage.GetUpgradeBtn (3), false);
 			OnUpCloseGlyph (null);
 		}
@@ -1165,24 +1165,24 @@ public class UpgradeSceneEvent : MonoBehaviour
 	{
 		for (int i = 0; i < 2; i++)
 		{
-			int _getUpgrade = WBSecurity.GetValue((WBSecurity.eInt)(i+3));
-			_popupGlyph.transform.Find ("Glyph"+(i+1)+"/LABEL_Count").GetComponent<UILabel>().text = "X " + _getUpgrade;
+			int _glyphCount = WBSecurity.GetValue(WBSecurity.eInt.glyph + i);
+			_popupGlyph.transform.Find ("Glyph"+(i+1)+"/LABEL_Count").GetComponent<UILabel>().text = "X " + _glyphCount;
 			
 			// 버튼 비활성화 처리
-			GameObject _obtn = _popupGlyph.transform.Find ("Glyph"+(i+1)+"/BTN_Upgrade").gameObject;
+			GameObject _upgradeBtn = _popupGlyph.transform.Find ("Glyph"+(i+1)+"/BTN_Upgrade").gameObject;
 			// A value above 9 means the item is maxed, so both glyph buttons are greyed. btnAction
 			// false applies the colour at once with zero delay and duration.
 			if (WBData.GameItem[_selectGameItem,2] > 9) {
 				if (btnAction) {
-					WBUtil.SetColorTween(_obtn, _onDwColGray);
+					WBUtil.SetColorTween(_upgradeBtn, _onDwColGray);
 				} else {
-					WBUtil.SetColorTween(_obtn, _onDwColGray, 0f, 0f);
+					WBUtil.SetColorTween(_upgradeBtn, _onDwColGray, 0f, 0f);
 				}
 			} else {
 				if (btnAction) {
-					WBUtil.SetColorTween(_obtn, _onUpColWhite);
+					WBUtil.SetColorTween(_upgradeBtn, _onUpColWhite);
 				} else {
-					WBUtil.SetColorTween(_obtn, _onUpColWhite, 0f, 0f);
+					WBUtil.SetColorTween(_upgradeBtn, _onUpColWhite, 0f, 0f);
 				}
 			}
 		}
@@ -1200,11 +1200,11 @@ public class UpgradeSceneEvent : MonoBehaviour
 		// 전체 강화 횟수에 따라 텍스트 컬러 초기화
 		int _upgradeLevel = WBData.GameItem[_selectGameItem,2] - 1;
 		if (_upgradeLevel > 0) {
-			glypyLabelColor(_trans.Find ("LABEL_Title").GetComponent<UILabel>(), _upgradeLevel-1);
-			glypyLabelColor(_trans.Find ("LABEL_Count").GetComponent<UILabel>(), _upgradeLevel-1, "+"+_upgradeLevel);
+			glyphLabelColor(_trans.Find ("LABEL_Title").GetComponent<UILabel>(), _upgradeLevel-1);
+			glyphLabelColor(_trans.Find ("LABEL_Count").GetComponent<UILabel>(), _upgradeLevel-1, "+"+_upgradeLevel);
 			_trans.Find ("IMG_Amr").GetComponent<UISprite>().enabled = true;
 		} else {
-			glypyLabelColor(_trans.Find ("LABEL_Title").GetComponent<UILabel>(), -1);
+			glyphLabelColor(_trans.Find ("LABEL_Title").GetComponent<UILabel>(), -1);
 			_trans.Find ("LABEL_Count").GetComponent<UILabel>().text = string.Empty;
 			_trans.Find ("IMG_Amr").GetComponent<UISprite>().enabled = false;
 		}
@@ -1220,11 +1220,11 @@ public class UpgradeSceneEvent : MonoBehaviour
 		
 		// The arrow and next value are placed from the right edge of the stat text: the arrow at
 		// +17 and the value at +30.
-		float width = stat.transform.localPosition.x + stat.relativeSize.x * stat.transform.localScale.x;
-		next.transform.localPosition = new Vector3 (width + 30, stat.transform.localPosition.y, 0);
+		float rightEdge = stat.transform.localPosition.x + stat.relativeSize.x * stat.transform.localScale.x;
+		next.transform.localPosition = new Vector3 (rightEdge + 30, stat.transform.localPosition.y, 0);
 		
 		Transform _arrow = stat.transform.parent.Find ("Arrow" + (index + 1));
-		_arrow.localPosition = new Vector3 (width + 17, stat.transform.localPosition.y, 0);
+		_arrow.localPosition = new Vector3 (rightEdge + 17, stat.transform.localPosition.y, 0);
 		if (next.text == string.Empty) {
 			_arrow.Find ("IMG_Next").GetComponent<UISprite>().enabled = false;
 		} else {
@@ -1391,8 +1391,8 @@ public class UpgradeSceneEvent : MonoBehaviour
 		// 강화 성공 확률
 		for (int gId = 0; gId < 9; gId++) {
 			// 등급별 글리프 색상 변경
-			glypyLabelColor(_infoTrans.Find ("LABEL_Grade"+(gId+1)).GetComponent<UILabel>(), gId);
-			glypyLabelColor(_infoTrans.Find ("LABEL_Percent"+(gId+1)).GetComponent<UILabel>(), gId);
+			glyphLabelColor(_infoTrans.Find ("LABEL_Grade"+(gId+1)).GetComponent<UILabel>(), gId);
+			glyphLabelColor(_infoTrans.Find ("LABEL_Percent"+(gId+1)).GetComponent<UILabel>(), gId);
 			
 			// 강화 성공 확률 변경
 			if (_glyphFile == 0) {
@@ -1436,7 +1436,7 @@ public class UpgradeSceneEvent : MonoBehaviour
 	}
 	
 	// 글리프 프레임에 대한 텍스트 색상 변경
-	private void glypyLabelColor(UILabel uLabel, int cIndex = -1, string gText = null)
+	private void glyphLabelColor(UILabel uLabel, int cIndex = -1, string gText = null)
 	{
 		// An index of -1 gives plain white with a black outline. Other indexes use the glyph
 		// colour tables.
@@ -1469,13 +1469,13 @@ public class UpgradeSceneEvent : MonoBehaviour
 		// A team run needs at least two heroes. Empty slots among bags 1 and 2 get a hint finger
 		// until enough are marked to reach two. With no heroes, both get one.
 		if (_numberOfTeam < 2) {
-			int _numCheck = 0;
+			int _hinted = 0;
 			for (int i = 0; i < 2; i++)
 			{
 				if (GameScene.ArrPartyNum[i] == -1) {
 					GameObject.Find ("UI Root (2D)/Camera/Anchor/Panel/TEAM/BTN_Bag"+(i+1)+"/Finger/IMG_Finger").GetComponent<UISprite>().enabled = true;
-					_numCheck++;
-					if (_numberOfTeam + _numCheck == 2) break;
+					_hinted++;
+					if (_numberOfTeam + _hinted == 2) break;
 				}
 			}
 		} else {
@@ -1592,22 +1592,22 @@ public class UpgradeSceneEvent : MonoBehaviour
 			break;
 		case "Movement":
 			statTitle = WBLanguage.GetUpgradeStat(2);
-			float live = Character.GetPlayerStat(Character.Player, Character.ePlayerStats.moveSpeed);
+			float baseMove = Character.GetPlayerStat(Character.Player, Character.ePlayerStats.moveSpeed);
 			// Move speed is shown as speed*100 - 300, so a speed of 3.5 shows 50.
-			statPrev = Mathf.RoundToInt(Character.GetPlayerUpgradeStat(Character.eUpgrade.move, live, 0) * 100 - 300);
-			statNext = Mathf.RoundToInt(Character.GetPlayerUpgradeStat(Character.eUpgrade.move, live, 1) * 100 - 300);
+			statPrev = Mathf.RoundToInt(Character.GetPlayerUpgradeStat(Character.eUpgrade.move, baseMove, 0) * 100 - 300);
+			statNext = Mathf.RoundToInt(Character.GetPlayerUpgradeStat(Character.eUpgrade.move, baseMove, 1) * 100 - 300);
 			break;
 		case "Abil1":
-			statPrev = ((Skill)UP.GetPlayerTransform().GetComponent<Skill>()).getSkillStat(0, out skillType, 0);
-			statNext = ((Skill)UP.GetPlayerTransform().GetComponent<Skill>()).getSkillStat(0, out skillType, 1);
+			statPrev = UP.GetPlayerTransform().GetComponent<Skill>().getSkillStat(0, out skillType, 0);
+			statNext = UP.GetPlayerTransform().GetComponent<Skill>().getSkillStat(0, out skillType, 1);
 			break;
 		case "Abil2":
-			statPrev = ((Skill)UP.GetPlayerTransform().GetComponent<Skill>()).getSkillStat(1, out skillType, 0);
-			statNext = ((Skill)UP.GetPlayerTransform().GetComponent<Skill>()).getSkillStat(1, out skillType, 1);
+			statPrev = UP.GetPlayerTransform().GetComponent<Skill>().getSkillStat(1, out skillType, 0);
+			statNext = UP.GetPlayerTransform().GetComponent<Skill>().getSkillStat(1, out skillType, 1);
 			break;
 		case "Abil3":
-			statPrev = ((Skill)UP.GetPlayerTransform().GetComponent<Skill>()).getSkillStat(2, out skillType, 0);
-			statNext = ((Skill)UP.GetPlayerTransform().GetComponent<Skill>()).getSkillStat(2, out skillType, 1);
+			statPrev = UP.GetPlayerTransform().GetComponent<Skill>().getSkillStat(2, out skillType, 0);
+			statNext = UP.GetPlayerTransform().GetComponent<Skill>().getSkillStat(2, out skillType, 1);
 			break;
 		}
 		// skillType keeps its initial max value for attack, armor and move, so their titles set
@@ -1744,11 +1744,11 @@ public class UpgradeSceneEvent : MonoBehaviour
 			GameObject.Find ("UI Root (2D)/Camera/Anchor/PopupPanel/POPUP/Stat/IMG_Grade").GetComponent<UISprite>().enabled = false;
 		}
 		
-		int _teamAddCount = WBData.GetCharacterGameitemAverage();
+		int _itemAverage = WBData.GetCharacterGameitemAverage();
 		UILabel _teamLabel = GameObject.Find ("UI Root (2D)/Camera/Anchor/PopupPanel/POPUP/Stat/LABEL_GiAvr").GetComponent<UILabel>();
-		if (_teamAddCount > 0) {
+		if (_itemAverage > 0) {
 			GameObject.Find ("UI Root (2D)/Camera/Anchor/PopupPanel/POPUP/Stat/IMG_Amr").GetComponent<UISprite>().enabled = true;
-			_teamLabel.text = "+" + _teamAddCount;
+			_teamLabel.text = "+" + _itemAverage;
 		} else {
 			GameObject.Find ("UI Root (2D)/Camera/Anchor/PopupPanel/POPUP/Stat/IMG_Amr").GetComponent<UISprite>().enabled = false;
 			_teamLabel.text = string.Empty;
@@ -1780,23 +1780,23 @@ public class UpgradeSceneEvent : MonoBehaviour
 	
 	private void upgradeGameItem(Character.eGameItem item, Character.eGameItemBtn itemBtn)
 	{
-		int _selectItemBtn;
+		int _itemValue;
 		switch (item) {
 		case Character.eGameItem.attack:						// 공격력 설정
 			int _attackVal;
-			Character.setItem(item, itemBtn, out _selectItemBtn, out _attackVal, out _attackVal);
-			float _spPrev = Character.GetPlayerStat(Character.Player, Character.ePlayerStats.damage);			// 기본공격력
-			float _gaPrev = _spPrev * WBData.GameLevel * 0.01f;
-			_spPrev = Character.GetPlayerUpgradeStat(Character.eUpgrade.attack, _spPrev, 0) + _gaPrev;				// 레벨 적용
+			Character.setItem(item, itemBtn, out _itemValue, out _attackVal, out _attackVal);
+			float _damagePrev = Character.GetPlayerStat(Character.Player, Character.ePlayerStats.damage);			// 기본공격력
+			float _gaPrev = _damagePrev * WBData.GameLevel * 0.01f;
+			_damagePrev = Character.GetPlayerUpgradeStat(Character.eUpgrade.attack, _damagePrev, 0) + _gaPrev;				// 레벨 적용
 			
 			// The item bonus is its percent of upgraded attack, plus 2% per five stages cleared.
 			// The division is integer first, so stage 12 gives 12/5*2 = 4%.
-			float _iaPrev = _spPrev * _selectItemBtn * 0.01f;
-			_iaPrev += _spPrev * (WBData.GameStageLevel / 5 * 2) / 100f;
+			float _iaPrev = _damagePrev * _itemValue * 0.01f;
+			_iaPrev += _damagePrev * (WBData.GameStageLevel / 5 * 2) / 100f;
 			float _dasPrev = Character.GetPlayerStat(Character.Player, Character.ePlayerStats.attackSpeed);		// 기본공속
 			
-			_upStatList[0,0].text = WBUtil.GetPointOne(_spPrev / _dasPrev).ToString();
-			_upStatList[1,0].text = WBUtil.GetPointOne(_spPrev).ToString();
+			_upStatList[0,0].text = WBUtil.GetPointOne(_damagePrev / _dasPrev).ToString();
+			_upStatList[1,0].text = WBUtil.GetPointOne(_damagePrev).ToString();
 			_upStatList[2,0].text = WBUtil.GetPointOne(_dasPrev).ToString();
 			
 			_upStatList[0,1].text = "+ " + WBUtil.GetPointOne(_iaPrev / _dasPrev);
@@ -1804,33 +1804,33 @@ public class UpgradeSceneEvent : MonoBehaviour
 			break;
 		case Character.eGameItem.armor:							// 방어력 설정
 			int _armorVal;
-			Character.setItem(item, itemBtn, out _selectItemBtn, out _armorVal, out _armorVal);
+			Character.setItem(item, itemBtn, out _itemValue, out _armorVal, out _armorVal);
 			float _rpPrev = Character.GetPlayerUpgradeStat(Character.eUpgrade.armor, 0, 0);						// 기본업글방어력
 			float _gapPrev = WBData.GameLevel * 0.34f;												// 레벨
 			
 			_upStatList[7,0].text = WBUtil.GetPointOne(_rpPrev + _gapPrev) + "%";
-			_upStatList[7,1].text = "+ " + _selectItemBtn + "%";
+			_upStatList[7,1].text = "+ " + _itemValue + "%";
 			break;
 		case Character.eGameItem.movement:						// 이동속도 설정
 			int _moveVal;
-			Character.setItem(item, itemBtn, out _selectItemBtn, out _moveVal, out _moveVal);
+			Character.setItem(item, itemBtn, out _itemValue, out _moveVal, out _moveVal);
 			float _msPrev = Character.GetPlayerStat(Character.Player, Character.ePlayerStats.moveSpeed);			// 기본무브
 			_msPrev = Character.GetPlayerUpgradeStat(Character.eUpgrade.move, _msPrev, 0);						// 업글적용 무브
 			_msPrev = Mathf.RoundToInt(_msPrev * 100 - 300);
 			
 			_upStatList[8,0].text = _msPrev.ToString();
-			_upStatList[8,1].text = "+ " + _selectItemBtn;
+			_upStatList[8,1].text = "+ " + _itemValue;
 			break;
 		case Character.eGameItem.critical:						// 치명타 설정
-			int _crClick, _cdImpact, _crImpact;
-			Character.setItem(item, itemBtn, out _crClick, out _cdImpact, out _crImpact);
+			int _critRate, _critDamage, _slowMotion;
+			Character.setItem(item, itemBtn, out _critRate, out _critDamage, out _slowMotion);
 			
 			_upStatList[5,0].text = WBLanguage.GI_CRICAL0[0] + "%";
 			_upStatList[6,0].text = WBLanguage.GI_CRICAL0[1] + "%";
 			
 			// These show only the gain over the base critical values.
-			_upStatList[5,1].text = "+ " + (_crClick - WBLanguage.GI_CRICAL0[0]) + "%";
-			_upStatList[6,1].text = "+ " + (_cdImpact - WBLanguage.GI_CRICAL0[1]) + "%";
+			_upStatList[5,1].text = "+ " + (_critRate - WBLanguage.GI_CRICAL0[0]) + "%";
+			_upStatList[6,1].text = "+ " + (_critDamage - WBLanguage.GI_CRICAL0[1]) + "%";
 			break;
 		case Character.eGameItem.ability:						// 특수능력 설정
 			int _abilPoint, _abilUnused, _abilCooldown;
@@ -1860,12 +1860,12 @@ public class UpgradeSceneEvent : MonoBehaviour
 		bool _newQuest = false;
 		// Q3 counts as new only while it is still shown. Awake hides it before its first
 		// DisableQuest call, so the badge already reflects that.
-		if (WBData.Tutorial[9] == false)		// 퀘스트 게시판 Review 비활성 && 튜토리얼 완료가 되지 않았다면 true
+		if (WBData.Tutorial[(int)Character.eTutorial.review] == false)		// 퀘스트 게시판 Review 비활성 && 튜토리얼 완료가 되지 않았다면 true
 		if (_popupQuest.transform.Find("Q3").gameObject.activeSelf)
 				_newQuest = true;
-		if (WBData.Tutorial[10] == false)	// 퀘스트 게시판 FB 비활성 && 튜토리얼 완료가 되지 않았다면 true
+		if (WBData.Tutorial[(int)Character.eTutorial.facebook] == false)	// 퀘스트 게시판 FB 비활성 && 튜토리얼 완료가 되지 않았다면 true
 			_newQuest = true;
-		if (WBData.Tutorial[11] == false)	// 퀘스트 게시판 Like 비활성 && 튜토리얼 완료가 되지 않았다면 true
+		if (WBData.Tutorial[(int)Character.eTutorial.likeBtn] == false)	// 퀘스트 게시판 Like 비활성 && 튜토리얼 완료가 되지 않았다면 true
 			_newQuest = true;
 		
 		_questNew.SetActive(_newQuest);
@@ -1910,14 +1910,14 @@ public class UpgradeSceneEvent : MonoBehaviour
 		if (pGo.transform.parent.name == "Q1") {
 			// The reward is not given here. It is paid in OnApplicationPause when the app resumes,
 			// and only if this quest was never rewarded.
-			if (WBData.Tutorial[11] == false) {			// 보상을 받지 않은 퀘스트라면 복귀 시 보상
+			if (WBData.Tutorial[(int)Character.eTutorial.likeBtn] == false) {			// 보상을 받지 않은 퀘스트라면 복귀 시 보상
 				_questMode = Character.eTutorial.likeBtn;
 			}
 			WBFaceBook.instance.Like();												// 페이스북 좋아요
 		} else if (pGo.transform.parent.name == "Q2") {
 			WBFaceBook.instance.Brag();												// 페이스북 공유하기
 		} else if (pGo.transform.parent.name == "Q3") {
-			if (WBData.Tutorial[9] == false) {				// 보상을 받지 않은 퀘스트라면 복귀 시 보상
+			if (WBData.Tutorial[(int)Character.eTutorial.review] == false) {				// 보상을 받지 않은 퀘스트라면 복귀 시 보상
 				_questMode = Character.eTutorial.review;
 			}
 			Application.OpenURL("market://details?id=com.lordato.StarHeroes");	// 마켓에서 리뷰 보기
@@ -2001,7 +2001,7 @@ public class UpgradeSceneEvent : MonoBehaviour
 	
 	public void OnSoundBgm (bool check)
 	{
-		WBData.Sound[0] = check;
+		WBData.Sound[(int)eSetting.Bgm] = check;
 		if (check)
 			UpgradeSound.BgmPlay();
 		else
@@ -2013,7 +2013,7 @@ public class UpgradeSceneEvent : MonoBehaviour
 	{
 		// Effect-sound toggles are ignored until the options have been opened once in this scene.
 		if (_effectSound) {
-			WBData.Sound[1] = check;
+			WBData.Sound[(int)eSetting.Effect] = check;
 			UpgradeSound.Play(UpgradeSound.eType.button);
 			WBData.Save();
 		}
@@ -2088,14 +2088,14 @@ public class UpgradeSceneEvent : MonoBehaviour
 				// Each quest flag is set only once.
 				_questMode = Character.eTutorial.max;
 				UP.SetJewel(WBSecurity.GetCash(WBSecurity.eCash.quest3Jewel, 0));
-				WBData.Tutorial[11] = true;
+				WBData.Tutorial[(int)Character.eTutorial.likeBtn] = true;
 				WBData.SetTutorial();
 				DisableQuest(Character.eTutorial.likeBtn);
 			}
 			if (_questMode == Character.eTutorial.review) {
 				_questMode = Character.eTutorial.max;
 				UP.SetJewel(WBSecurity.GetCash(WBSecurity.eCash.quest3Jewel, 0));
-				WBData.Tutorial[9] = true;
+				WBData.Tutorial[(int)Character.eTutorial.review] = true;
 				WBData.SetTutorial();
 				DisableQuest(Character.eTutorial.review);
 			}

@@ -29,9 +29,9 @@ public class UpgradeSound : MonoBehaviour
         if (thisSound)
         {
             // PlayBGM plays music even when the music setting is off.
-            if (thisSound.PlayBGM || WBData.Sound[0])
+            if (thisSound.PlayBGM || WBData.Sound[(int)eSetting.Bgm])
             {
-                thisSound._arrAudio[0].Play();
+                thisSound._arrAudio[(int)eType.bgm].Play();
             }
         }
     }
@@ -39,20 +39,20 @@ public class UpgradeSound : MonoBehaviour
     {
         if (thisSound)
         {
-            thisSound._arrAudio[0].Stop();
+            thisSound._arrAudio[(int)eType.bgm].Stop();
         }
     }
 
     public static void Play(eType type)
     {
-        if (thisSound && WBData.Sound[1])
+        if (thisSound && WBData.Sound[(int)eSetting.Effect])
         {
             thisSound._arrAudio[(int)type].Play();
         }
     }
     public static void PlayWhenNone(eType type)
     {
-        if (thisSound && !thisSound._arrAudio[(int)type].isPlaying && WBData.Sound[1])
+        if (thisSound && !thisSound._arrAudio[(int)type].isPlaying && WBData.Sound[(int)eSetting.Effect])
         {
             thisSound._arrAudio[(int)type].Play();
         }

@@ -247,13 +247,13 @@ public static class WBLanguage
 	// The values the perk gives (critical ones as the gain over GI_CRICAL0).
 	private static int[] itemValues(int item, int btn)
 	{
-		int[] v = new int[3];
-		Character.setItem((Character.eGameItem)item, (Character.eGameItemBtn)btn, out v[0], out v[1], out v[2]);
+		int[] values = new int[3];
+		Character.setItem((Character.eGameItem)item, (Character.eGameItemBtn)btn, out values[0], out values[1], out values[2]);
 		if ((Character.eGameItem)item == Character.eGameItem.critical) {
-			v[0] -= GI_CRICAL0[0];
-			v[1] -= GI_CRICAL0[1];
+			values[0] -= GI_CRICAL0[0];
+			values[1] -= GI_CRICAL0[1];
 		}
-		return v;
+		return values;
 	}
 	
 	// Value "index" of the item (its third perk) with the glyph grade raised by addGrade for the look-up;
