@@ -20,7 +20,7 @@ public class CameraControl : MonoBehaviour{
 	{
 		NguiAnchorCenter = GameObject.Find( "UI Root (2D)/Camera/Panel/AnchorCenter" ).transform;
 
-		thisTransform = base.transform;
+		thisTransform = transform;
 		// Only the object named CameraPivot finds the player itself. Others need FollowTarget
 		// assigned.
 		if (thisTransform.name == "CameraPivot") {//any "if" stmt but be heaver when calling many times

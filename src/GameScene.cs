@@ -20,7 +20,7 @@ public class GameScene : MonoBehaviour {
 	public static int[] GameBonus = new int[3] {0, 0, 0};
 	public static int[] GameBScore = new int[3] {0, 0, 0};
 	public static int[] XpTarget = new int[Character.PlayerMaxLevel];
-	public static int[] ArrPartyNum = new int[3];
+	public static int[] ArrPartyNum = new int[MAX_PARTY_NUM];
 	public static TweenScale BossHpBar;
 	public static Transform Player; 
 	public static PlayerControl PlayerCtr;
@@ -997,8 +997,8 @@ public class GameScene : MonoBehaviour {
 				if (nextEnemy.Count == 0) {
 					nextEnemy.Add(_waveCount);
 				}
-				int randToA = Random.Range(0, nextEnemy.Count);
-				createEnemy( Character.AppearList[ nextEnemy[randToA] ] );
+				int randIdx = Random.Range(0, nextEnemy.Count);
+				createEnemy( Character.AppearList[ nextEnemy[randIdx] ] );
 			}
 		}
 		else {
@@ -1017,8 +1017,8 @@ public class GameScene : MonoBehaviour {
 			if (nextEnemy.Count == 0) {
 				nextEnemy.Add(_waveCount);
 			}
-			int randToB = Random.Range(0, nextEnemy.Count);
-			createEnemy( Character.AppearList[ nextEnemy[randToB] ] );
+			int randIdx = Random.Range(0, nextEnemy.Count);
+			createEnemy( Character.AppearList[ nextEnemy[randIdx] ] );
 		}
 	}
 	
@@ -1080,21 +1080,21 @@ public class GameScene : MonoBehaviour {
 
 		if (type == Character.eEnemy.demonGrunt) {
 			GameObject warp = Instantiate(WBSource.GetEnemyRes(WBSource.eEnemyRes.f_warpRoundEpic), navPos, Quaternion.identity) as GameObject;
-			Object.Destroy(warp, 2.48f);
+			Destroy(warp, 2.48f);
 		}
 		else if (type == Character.eEnemy.b1Skeleton) {
 			GameObject warp = Instantiate(WBSource.GetEnemyRes(WBSource.eEnemyRes.f_warpRoundEpic), navPos, Quaternion.identity) as GameObject;
 			warp.transform.localScale = new Vector3(2.1f, 1.0f, 2.1f);
-			Object.Destroy(warp, 2.48f);
+			Destroy(warp, 2.48f);
 		}
 		else if (type == Character.eEnemy.metalGolem) {
 			GameObject warp = Instantiate(WBSource.GetEnemyRes(WBSource.eEnemyRes.f_warpRoundMetal), navPos, Quaternion.identity) as GameObject;
-			Object.Destroy(warp, 2.48f);    
+			Destroy(warp, 2.48f);    
 		}
 		else {
 			GameObject warp = Instantiate(WBSource.GetEnemyRes(WBSource.eEnemyRes.f_warpRound), navPos, Quaternion.identity) as GameObject;
 			iTween.ScaleTo(warp, iTween.Hash("x", 1.2f, "z", 1.2f, "time", 0.25f, "looptype", iTween.LoopType.pingPong));
-			Object.Destroy(warp, 2.48f);
+			Destroy(warp, 2.48f);
 		}
 			
 		StartCoroutine("delayCreateEnemy", enemyObj);
@@ -1123,7 +1123,7 @@ public class GameScene : MonoBehaviour {
 		//effect
 		if (enemy.name == Character.GetEnemyTypeName(Character.eEnemy.demonGrunt) || enemy.name == Character.GetEnemyTypeName(Character.eEnemy.metalGolem)) {
 			GameObject drop = WBSource.GetEnemyRes(WBSource.eEnemyRes.a_demonDrop);
-			Object.Instantiate(drop, new Vector3(enemy.transform.localPosition.x, 8.0f, enemy.transform.localPosition.z), drop.transform.rotation);
+			Instantiate(drop, new Vector3(enemy.transform.localPosition.x, 8.0f, enemy.transform.localPosition.z), drop.transform.rotation);
 			GameSound.PlayWhenNone(GameSound.eType.explosionHuge);
 		}
 		else {
@@ -1135,7 +1135,7 @@ public class GameScene : MonoBehaviour {
 			else {
 				iTween.ScaleTo(flash, iTween.Hash("y", 3, "time", 0.49f, "looptype", iTween.LoopType.pingPong));
 			}
-			Object.Destroy(flash, 1);
+			Destroy(flash, 1);
 		}
 		yield return new WaitForSeconds(0.3f);
 		
@@ -1148,7 +1148,7 @@ public class GameScene : MonoBehaviour {
 			enemy.transform.LookAt(Player);
 		
 		if (enemy.name == Character.GetEnemyTypeName(Character.eEnemy.demonGrunt) || enemy.name == Character.GetEnemyTypeName(Character.eEnemy.metalGolem)) {
-			Object.Instantiate(WBSource.GetEnemyRes(WBSource.eEnemyRes.a_demonDropBoom), enemy.transform.position, Quaternion.identity);
+			Instantiate(WBSource.GetEnemyRes(WBSource.eEnemyRes.a_demonDropBoom), enemy.transform.position, Quaternion.identity);
 		}
 	}
 	

@@ -431,7 +431,7 @@ public class SkillUpgrade : MonoBehaviour
 				Transform transSkill = _skillWindows[i].Find("ICON_Skill").transform;
 				_selectSkill = index;
 				
-				Transform transObject = null;
+				Transform slot = null;
 				// A new skill goes into the next free lock slot, numbered 1 plus the count of
 				// learned skills. For example, with one skill learned the new one takes IMG_Lock2.
 				if (SkillLevel[index] == 0)
@@ -441,11 +441,11 @@ public class SkillUpgrade : MonoBehaviour
 					{
 						if (SkillLevel[k] > 0)_selectButton++;
 					}
-					transObject = GameObject.Find("UI Root (2D)/Camera/Panel/AnchorBottomRight/IMG_Lock"+_selectButton).transform;
+					slot = GameObject.Find("UI Root (2D)/Camera/Panel/AnchorBottomRight/IMG_Lock"+_selectButton).transform;
 				}
 				else
 				{
-					transObject = GameObject.Find("UI Root (2D)/Camera/Panel/AnchorBottomRight/BTN_Sk"+(index+1)).transform;
+					slot = GameObject.Find("UI Root (2D)/Camera/Panel/AnchorBottomRight/BTN_Sk"+(index+1)).transform;
 				}
 				_imgSkillIcon.gameObject.SetActive(true);
 				UISprite sprite = _imgSkillIcon.GetComponent<UISprite>();
@@ -458,11 +458,11 @@ public class SkillUpgrade : MonoBehaviour
 				_imgSkillIcon.position = transSkill.position;
 				Vector3 from = _imgSkillIcon.localPosition;
 				
-				_imgSkillIcon.position = transObject.position;
+				_imgSkillIcon.position = slot.position;
 				Vector3 to = _imgSkillIcon.localPosition;
 				
 				setMoveTween(_imgSkillIcon, from, to, 0.7f, 0.3f);
-				WBUtil.SetScaleTween(_imgSkillIconScale, _imgSkillIcon.localScale, transObject.Find("Background").localScale, 0.7f, 0.3f);
+				WBUtil.SetScaleTween(_imgSkillIconScale, _imgSkillIcon.localScale, slot.Find("Background").localScale, 0.7f, 0.3f);
 				WBUtil.SetAlphaTween(_imgSkillIcon.gameObject, 1f, 0f, 1.1f, 0.3f);
 				
 				// The level rises here, before swapIcon runs. That is why swapIcon treats a level
@@ -786,7 +786,7 @@ public class SkillUpgrade : MonoBehaviour
 				// party. The loop stops at the hero's entry.
 				for (int i=0; i<GameScene.ArrPartyNum.Length; i++)
 				{
-					if (GameScene.ArrPartyNum[i]==-1 && System.Array.IndexOf(GameScene.ArrPartyNum, (int)GameScene.PlayerCtr.Type) < 0)
+					if (GameScene.ArrPartyNum[i]==(int)Character.ePlayer.none && System.Array.IndexOf(GameScene.ArrPartyNum, (int)GameScene.PlayerCtr.Type) < 0)
 					{
 						GameScene.ArrPartyNum[i] = (int)GameScene.PlayerCtr.Type;
 					}
@@ -1017,7 +1017,7 @@ public class SkillUpgrade : MonoBehaviour
 				case eInfo.item: setMoveTween(_window[(int)eInfo.skill].transform, new Vector3(-2000f, 0f, 0f), new Vector3(0f, 0f, 0f), 0f, 0.3f); break;
 			}
 			// When stepping left from stat the value goes below 0, so it wraps to item.
-			_infoOrder = --_infoOrder;
+			_infoOrder--;
 			if (_infoOrder < 0) _infoOrder = eInfo.item;
 		}
 		else if ( pGo.name.Contains("Right") )
@@ -1030,7 +1030,7 @@ public class SkillUpgrade : MonoBehaviour
 				case eInfo.skill: setMoveTween(_window[(int)eInfo.item].transform, new Vector3(2000f, 0f, 0f), new Vector3(0f, 0f, 0f), 0f, 0.3f); break;
 				case eInfo.item: setMoveTween(_window[(int)eInfo.stat].transform, new Vector3(2000f, 0f, 0f), new Vector3(0f, 0f, 0f), 0f, 0.3f); break;
 			}
-			_infoOrder = ++_infoOrder;
+			_infoOrder++;
 			if (_infoOrder > eInfo.item) _infoOrder = eInfo.stat;
 		}
 	}
@@ -1045,11 +1045,11 @@ public class SkillUpgrade : MonoBehaviour
 	/// <summary>
 	/// Restarts the TweenPosition from its start so repeated calls replay the motion.
 	/// </summary>
-	private void setMoveTween(Transform trans, Vector3 fromTo, Vector3 moveTo, float delay, float duration)
+	private void setMoveTween(Transform trans, Vector3 from, Vector3 to, float delay, float duration)
 	{
 		TweenPosition tween = trans.GetComponent<TweenPosition>();
-		tween.from = fromTo;
-		tween.to  = moveTo;
+		tween.from = from;
+		tween.to  = to;
 		tween.delay = delay;
 		tween.duration = duration;
 		tween.Reset();
