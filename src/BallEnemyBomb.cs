@@ -44,7 +44,7 @@ public class BallEnemyBomb : BallEnemy {
 		float angle = 180.0f * (_deltaTime / _moveTime);
 		if(angle <= 90)
 		{
-			_yPos = (float)(Mathf.Sin(angle * Mathf.Deg2Rad) * _yUp);
+			_yPos = Mathf.Sin(angle * Mathf.Deg2Rad) * _yUp;
 			_thisTransform.position = new Vector3(_thisTransform.position.x, 
 				_thisPos.y + _yPos, _thisTransform.position.z);
 
@@ -52,7 +52,7 @@ public class BallEnemyBomb : BallEnemy {
 		}
 		else
 		{
-			_yPos = (float)(Mathf.Sin(angle * Mathf.Deg2Rad) * _yDown);
+			_yPos = Mathf.Sin(angle * Mathf.Deg2Rad) * _yDown;
 			_thisTransform.position = new Vector3(_thisTransform.position.x, 
 				_yPos, _thisTransform.position.z);
 		}

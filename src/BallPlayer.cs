@@ -36,9 +36,9 @@ public class BallPlayer : Ball {
 		// 15 splash.
 		_SplashDmg = Damage / 2;
 
-		GameObject obj = WBSource.GetBallBam( ball );
-		if( obj ){
-			Instantiate( obj, _ThisTransform.position, _ThisTransform.rotation );
+		GameObject bam = WBSource.GetBallBam( ball );
+		if( bam ){
+			Instantiate( bam, _ThisTransform.position, _ThisTransform.rotation );
 		}
 	}
 	

@@ -59,14 +59,14 @@ public class BallPlayerBomb : BallPlayer {
 		float angle = 180.0f * (_deltaTime / _moveTime);
 		if(angle <= 90)
 		{
-			_yPos = (float)(Mathf.Sin(angle * Mathf.Deg2Rad) * _yUp);
+			_yPos = Mathf.Sin(angle * Mathf.Deg2Rad) * _yUp;
 			_ThisTransform.position = new Vector3(_ThisTransform.position.x, 
 			                                 _thisPos.y + _yPos, _ThisTransform.position.z);
 			_yDown = _ThisTransform.localPosition.y;
 		}
 		else
 		{
-			_yPos = (float)(Mathf.Sin(angle * Mathf.Deg2Rad) * _yDown);
+			_yPos = Mathf.Sin(angle * Mathf.Deg2Rad) * _yDown;
 			_ThisTransform.position = new Vector3(_ThisTransform.position.x, 
 				_yPos, _ThisTransform.position.z);
 		}
@@ -82,11 +82,11 @@ public class BallPlayerBomb : BallPlayer {
 					// take splash only.
 					if(enemy.transform == Target)
 					{
-						enemyCtl.SetDamage(this.Type, Damage, CriticalDmg);
+						enemyCtl.SetDamage(Type, Damage, CriticalDmg);
 					}
 					else
 					{
-						enemyCtl.SetDamage(this.Type, _SplashDmg, 0);
+						enemyCtl.SetDamage(Type, _SplashDmg, 0);
 					}
 				}
 			}

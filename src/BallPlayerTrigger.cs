@@ -11,11 +11,11 @@ public class BallPlayerTrigger : BallPlayer {
 	/// </summary>
 	protected override void OnTriggerEnter(Collider col) {
 		
-		EnemyControl bot = col.transform.GetComponent<EnemyControl> ();
+		EnemyControl enemy = col.transform.GetComponent<EnemyControl> ();
 		 
-		if (bot) { 
+		if (enemy) { 
 			playBoom ();
-			bot.SetDamage (Type, Damage, 0); 
+			enemy.SetDamage (Type, Damage, 0); 
 		}
 	}
 	 

@@ -136,7 +136,7 @@ public class BossControl : EnemyControl
         }
         else
         {
-            if (_animator.GetFloat("eState") == -1)
+            if (_animator.GetFloat("eState") == (int)eState.attack)
             {
                 if (!_isAttackEnd)
                 {
@@ -148,11 +148,11 @@ public class BossControl : EnemyControl
                     _isAttackStart = _isAttackEnd = _isAttacking = false;
             }
 
-            float anyCheckDist = Vector3.Distance(_target.position, thisTransform.position);
+            float targetDist = Vector3.Distance(_target.position, thisTransform.position);
 
             if (_baseBullet)
             {	// Bullet
-                if (anyCheckDist <= AttackRange)
+                if (targetDist <= AttackRange)
                     _isStop = true;
                 else 
                     _isStop = false;
@@ -170,7 +170,7 @@ public class BossControl : EnemyControl
                     // come within _shortRng to stop, but once stopped it stays stopped until the
                     // target is beyond AttackRange.
                     float rng = _isStop ? AttackRange : _shortRng;
-                    if (anyCheckDist <= rng)
+                    if (targetDist <= rng)
                     {
                         _isStop = true;
                     }
@@ -192,9 +192,9 @@ public class BossControl : EnemyControl
                 {
                     _isAttacking = true;
 
-                    // With eState 1 the first attack starts at once; otherwise it waits for the
+                    // With eState run the first attack starts at once; otherwise it waits for the
                     // attack speed.
-                    if(_animator.GetFloat("eState") == 1)
+                    if(_animator.GetFloat("eState") == (int)eState.run)
                         StartCoroutine("delayAttackAction", 0f);
                     else
                         StartCoroutine("delayAttackAction", _varAttackSpeed);

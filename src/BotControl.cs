@@ -66,10 +66,10 @@ public class BotControl : CharacterControl {
 		// Writes onto the prefab itself, so every bullet cloned later inherits these. AttackDamage
 		// is copied only once, here.
 		if( BaseBullet ){
-			BallPlayer player = BaseBullet.GetComponent<BallPlayer>();
-			player.IgnoreMap = true;
-			player.Type = Character.ePlayer.max;
-			player.Damage = AttackDamage;
+			BallPlayer bullet = BaseBullet.GetComponent<BallPlayer>();
+			bullet.IgnoreMap = true;
+			bullet.Type = Character.ePlayer.max;
+			bullet.Damage = AttackDamage;
 		}
 	}
 	

@@ -403,17 +403,17 @@ public class Character
 	/// </summary>
 	public static void setItem(eGameItem item, eGameItemBtn btn, out int value1, out int value2, out int value3)
 	{
-		int it = (int)item;
-		int b = (int)btn;
-		value1 = _itemValue[it, b, 0];
-		value2 = _itemValue[it, b, 1];
-		value3 = _itemValue[it, b, 2];
+		int itemIdx = (int)item;
+		int btnIdx = (int)btn;
+		value1 = _itemValue[itemIdx, btnIdx, 0];
+		value2 = _itemValue[itemIdx, btnIdx, 1];
+		value3 = _itemValue[itemIdx, btnIdx, 2];
 		if (btn == eGameItemBtn.b3) {
-			int glyph = WBData.GameItem[it, 2] - 1;
+			int glyph = WBData.GameItem[itemIdx, 2] - 1;
 			if (glyph > 0) {
-				value1 += glyph * _itemGlyphUp[it, 0];
-				value2 += glyph * _itemGlyphUp[it, 1];
-				value3 += glyph * _itemGlyphUp[it, 2];
+				value1 += glyph * _itemGlyphUp[itemIdx, 0];
+				value2 += glyph * _itemGlyphUp[itemIdx, 1];
+				value3 += glyph * _itemGlyphUp[itemIdx, 2];
 			}
 		}
 		if (item == eGameItem.critical) {

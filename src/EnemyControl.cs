@@ -580,7 +580,7 @@ public class EnemyControl : MonoBehaviour
 		}
 		
 		// 체력 체크
-		if( !(_varHealth <= 0) ) {
+		if( _varHealth > 0 ) {
 			if( criticalDmg > 0 ){
 				getScoreText().GetComponent<HUDText>().Add("CRITICAL", Color.red, 1.1f, 0f, 1f);
 			}
@@ -622,9 +622,9 @@ public class EnemyControl : MonoBehaviour
 		if(Type == Character.eEnemy.skelGrunt ) {
 			// A speed factor of 2 is a 1.5 s speed boost that goes through the slow mechanism.
 			SetSlowMove(2, 1.5f, 0);
-			GameObject obj = (GameObject)Instantiate(WBSource.GetEnemyRes(WBSource.eEnemyRes.a_move), thisTransform.position, thisTransform.rotation);
-			obj.transform.parent = thisTransform;
-			Destroy(obj, 1.4f);
+			GameObject moveFx = (GameObject)Instantiate(WBSource.GetEnemyRes(WBSource.eEnemyRes.a_move), thisTransform.position, thisTransform.rotation);
+			moveFx.transform.parent = thisTransform;
+			Destroy(moveFx, 1.4f);
 		}
 		else if(Type == Character.eEnemy.skelWarrior) {
 			_protect = (GameObject)Instantiate(WBSource.GetEnemyRes(WBSource.eEnemyRes.a_protect), thisTransform.position, thisTransform.rotation);
@@ -742,8 +742,8 @@ public class EnemyControl : MonoBehaviour
 	// 타겟 설정 (수호자가 많을수록 좋을게 없으니 갯수 체크)
 	private void setTarget()
 	{
-		GameObject obj = GameScene.Player.gameObject;
-		float dist = Vector3.Distance(thisTransform.position, obj.transform.position);
+		GameObject targetObj = GameScene.Player.gameObject;
+		float dist = Vector3.Distance(thisTransform.position, targetObj.transform.position);
 
 		// 타겟
 		for(int i=0; i<2; i++) {
@@ -754,7 +754,7 @@ public class EnemyControl : MonoBehaviour
 				//
 				float _dist	= Vector3.Distance(thisTransform.position, GameScene.ArrBot[i].transform.position);
 				if(dist > _dist) {
-					obj = GameScene.ArrBot[i];
+					targetObj = GameScene.ArrBot[i];
 					dist = _dist;
 				}
 			}
@@ -765,11 +765,11 @@ public class EnemyControl : MonoBehaviour
 				GameScene.ArrBot[i].GetComponent<BotControl>().TargetRemove(gameObject);
 		}
 		// 다시 추가
-		if( obj != GameScene.Player.gameObject )
-			obj.GetComponent<BotControl>().TargetAdd(gameObject);
+		if( targetObj != GameScene.Player.gameObject )
+			targetObj.GetComponent<BotControl>().TargetAdd(gameObject);
 		
 		// 타겟 설정
-		_target = obj.transform;
+		_target = targetObj.transform;
 		_targetControl = _target.GetComponent<CharacterControl>();
 	}
 
@@ -789,7 +789,7 @@ public class EnemyControl : MonoBehaviour
 		// inside AttackRange.
 		if( _target != GameScene.Player ) return;
 		//
-		GameObject obj = null;
+		GameObject bot = null;
 		float dist = AttackRange;
 		
 		// 타겟
@@ -801,19 +801,19 @@ public class EnemyControl : MonoBehaviour
 				//
 				float _dist	= Vector3.Distance(thisTransform.position, GameScene.ArrBot[i].transform.position);
 				if(dist > _dist) {
-					obj = GameScene.ArrBot[i];
+					bot = GameScene.ArrBot[i];
 					dist = _dist;
 				}
 			}
 		}
 		// 타겟을 찾았을경우 세팅
-		if(obj) {
+		if(bot) {
 			for(int i=0; i<2; i++) {
 				if(GameScene.ArrBot[i])
 					GameScene.ArrBot[i].GetComponent<BotControl>().TargetRemove(gameObject);
 			}
-			obj.GetComponent<BotControl>().TargetAdd(gameObject);
-			_target = obj.transform;
+			bot.GetComponent<BotControl>().TargetAdd(gameObject);
+			_target = bot.transform;
 			_targetControl = _target.GetComponent<CharacterControl>();
 		}
 	}
@@ -900,14 +900,14 @@ public class EnemyControl : MonoBehaviour
 		}
 		//
 		HUDText _st = getScoreText().GetComponent<HUDText>();
-		float _time2 = 0.08f;
+		float labelDelay = 0.08f;
 		_st.Add("+"+_time+"sec", Color.white, 1.1f, 0, 1);
 		if( _bonusIdx > -1 ) {
-			_st.Add(" "+Character.BonusString[_bonusIdx], Character.BonusColor[_bonusIdx], 1.1f, _time2, 0.8f);
-			_time2 = 0.18f;
+			_st.Add(" "+Character.BonusString[_bonusIdx], Character.BonusColor[_bonusIdx], 1.1f, labelDelay, 0.8f);
+			labelDelay = 0.18f;
 		}
 		if( criticalDmg > 0 ){
-			_st.Add("CRITICAL", Color.red, 1.1f, _time2, 1f);
+			_st.Add("CRITICAL", Color.red, 1.1f, labelDelay, 1f);
 		}
 		//
 		GameScene.PlayerCtr.SetHp(_time);

@@ -37,10 +37,10 @@ public class RootedBotControl : MonoBehaviour
 			// The bullet prefab is static and configured once, so every turret shares the
 			// AttackDmg of the first turret to start.
 			BaseBullet = (GameObject)Resources.Load("BaseAttack/F_FireBall");
-			BallPlayer ballP = BaseBullet.GetComponent<BallPlayer>();
-			ballP.IgnoreMap = true;
-			ballP.Type = Character.ePlayer.max;
-			ballP.Damage = AttackDmg;
+			BallPlayer ball = BaseBullet.GetComponent<BallPlayer>();
+			ball.IgnoreMap = true;
+			ball.Type = Character.ePlayer.max;
+			ball.Damage = AttackDmg;
 		}
 		// Sight range never drops below 12, but can grow to the attack range so targets in range
 		// are always seen.
@@ -104,23 +104,23 @@ public class RootedBotControl : MonoBehaviour
 
 	public void GetEnemy()
 	{
-		GameObject E = null;
+		GameObject closest = null;
 		// Starting at sight range means only enemies strictly closer than it can be picked; none
 		// found clears the target.
-		float maxDis = _attackSeeRng;
-		foreach (GameObject tE in GameScene.ArrEnemy)
+		float nearestDist = _attackSeeRng;
+		foreach (GameObject enemy in GameScene.ArrEnemy)
 		{
-			float CurDis = Vector3.Distance(thisTransform.position, tE.transform.position);
-			if (maxDis > CurDis)
+			float dist = Vector3.Distance(thisTransform.position, enemy.transform.position);
+			if (nearestDist > dist)
 			{
-				E = tE;
-				maxDis = CurDis;
+				closest = enemy;
+				nearestDist = dist;
 			}
 		}
 
-		if (E)
+		if (closest)
 		{
-			_target = E.transform;
+			_target = closest.transform;
 			_targetCtr = (EnemyControl)_target.GetComponent("EnemyControl");
 		}
 		else

@@ -115,10 +115,10 @@ public class TowerControl : MonoBehaviour
 		for (int i = 0; i < 2; ++i) {
 			if (GameScene.ArrBot[i]) {
 				
-				float temp =  Vector3.Distance(thisTransform.position, GameScene.ArrBot[i].transform.position);
-				if(distance > temp) {
+				float botDist =  Vector3.Distance(thisTransform.position, GameScene.ArrBot[i].transform.position);
+				if(distance > botDist) {
 					tmpTarget = GameScene.ArrBot[i];
-					distance = temp; 
+					distance = botDist; 
 				}
 			}
 		}

@@ -150,8 +150,7 @@ public static class WBData
 	#region character
 	/// <summary>
 	/// Loads a hero's data into the hero fields and its owned flag into WBSecurity. With isPlayer
-	/// it also becomes Character.Player; both callers in the given code only look at a hero
-	/// (save migration, team bag) and pass false.
+	/// it also becomes Character.Player.
 	/// </summary>
 	public static void CharacterLoad(Character.ePlayer player, bool isPlayer)
 	{
