@@ -59,8 +59,8 @@ public class Skill : MonoBehaviour
 		// Set to -1 after SetUpgrade(0, 0), so the getUpgrade calls made inside it take the lookup
 		// branch instead of registering slots.
 		_skIndex = -1;
-		var _gameObject = GameObject.Find("GameScene");
-		if(_gameObject)
+		var gameScene = GameObject.Find("GameScene");
+		if(gameScene)
 		{
 			_isGameScene = true;
 			Type = _PlayerCtr.Type;
@@ -69,8 +69,7 @@ public class Skill : MonoBehaviour
 				BallScript = BaseBullet.GetComponent<BallPlayer>();
 			_PlayerCtr.levelUpStats();
 			Blood = Character.GetBloodType(Type);
-			var obj = _gameObject.GetComponent<SkillUpgrade>();
-			obj.SetSkillGameItem(_PlayerCtr, true);
+			gameScene.GetComponent<SkillUpgrade>().SetSkillGameItem(_PlayerCtr, true);
 		}
 	}
 	
@@ -102,7 +101,7 @@ public class Skill : MonoBehaviour
 	// OUT
 	protected Transform GetEnemy(Transform thisTransform, float miniumDistance)
 	{
-		GameObject Enemy = null;
+		GameObject nearest = null;
 		// miniumDistance shrinks to each closer enemy, so the nearest one within the starting
 		// distance wins; null if none is that close.
 		foreach(var enemy in GameScene.ArrEnemy)
@@ -110,12 +109,12 @@ public class Skill : MonoBehaviour
 			var distance = Vector3.Distance(thisTransform.position, enemy.transform.position);
 			if(miniumDistance > distance)
 			{
-				Enemy = enemy;
+				nearest = enemy;
 				miniumDistance = distance;
 			}
 		}
-		if(Enemy)
-			return Enemy.transform;
+		if(nearest)
+			return nearest.transform;
 		return null;
 	}
 
@@ -174,7 +173,7 @@ public class Skill : MonoBehaviour
 	{
 		skType = _skillType[skIndex];
 		// Returns 0 when the requested grade exceeds this player's upgrade cap for the slot.
-		if(WBData.Upgrade[3 + skIndex] + addGrade > Character.PlayerUpgradeMax[(int)Character.Player, 3 + skIndex])
+		if(WBData.Upgrade[(int)Character.eUpgrade.abil1 + skIndex] + addGrade > Character.PlayerUpgradeMax[(int)Character.Player, (int)Character.eUpgrade.abil1 + skIndex])
 			return 0;
 		return getSkillValue(skIndex, _skillValue[skIndex], _skillType[skIndex], addGrade);
 	}
@@ -186,18 +185,18 @@ public class Skill : MonoBehaviour
 		case eUpType.dmg:
 			// One table factor per grade; upgrade level, tier and addGrade together must stay
 			// inside the table length.
-			for(int i=0; i<WBData.Upgrade[3 + skIndex] + Character.getPlayerTier() + addGrade; i++)
+			for(int i=0; i<WBData.Upgrade[(int)Character.eUpgrade.abil1 + skIndex] + Character.getPlayerTier() + addGrade; i++)
 				skValue *= Character.TableUpAbP[i];
 			break;
 		case eUpType.dur:
-			for(int i=0; i<WBData.Upgrade[3 + skIndex] + Character.getPlayerTier() + addGrade; i++)
+			for(int i=0; i<WBData.Upgrade[(int)Character.eUpgrade.abil1 + skIndex] + Character.getPlayerTier() + addGrade; i++)
 				skValue *= Character.TableUpAbD[i];
 			break;
 		case eUpType.cnt:
-			skValue += WBData.Upgrade[3 + skIndex] + Character.getPlayerTier() + addGrade;
+			skValue += WBData.Upgrade[(int)Character.eUpgrade.abil1 + skIndex] + Character.getPlayerTier() + addGrade;
 			break;
 		case eUpType.heal:
-			float up = WBData.Upgrade[3 + skIndex] + Character.getPlayerTier() + addGrade;
+			float up = WBData.Upgrade[(int)Character.eUpgrade.abil1 + skIndex] + Character.getPlayerTier() + addGrade;
 			// Values under 1 are treated as fractions, so each grade adds 0.1 instead of 1.
 			if(skValue < 1.0f)
 				up /= 10;
@@ -212,8 +211,8 @@ public class Skill : MonoBehaviour
 
 	public void SetMoreAbility(int moreDmg, int moreDur)
 	{
-		this._moreDamage = moreDmg;
-		this._moreDuration = moreDur;
+		_moreDamage = moreDmg;
+		_moreDuration = moreDur;
 	}
 
 	protected GameObject getResource(string resourcePath, WBSource.eFxs fx = WBSource.eFxs.max)
@@ -228,7 +227,7 @@ public class Skill : MonoBehaviour
 		{
 			// The loaded prefab's playOnAwake follows the sound setting, so every later instance
 			// inherits it.
-			if(WBData.Sound[1])
+			if(WBData.Sound[(int)eSetting.Effect])
 				audioObj.playOnAwake = true;
 			else
 				audioObj.playOnAwake = false;
@@ -238,6 +237,6 @@ public class Skill : MonoBehaviour
 
 	public void SetPlayerControl(PlayerControl pCtrl)
 	{
-		this._PlayerCtr = pCtrl;
+		_PlayerCtr = pCtrl;
 	}
 }

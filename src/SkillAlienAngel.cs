@@ -90,9 +90,9 @@ public class SkillAlienAngel : Skill
 			{
 				// Offsets on x and z of their own, so balls fall across the square within rng minus
 				// 1.5 of the center.
-				float pos = UnityEngine.Random.Range(0f, (HolyRainRng - 1.5f) * 2f) - (HolyRainRng - 1.5f);
+				float posX = UnityEngine.Random.Range(0f, (HolyRainRng - 1.5f) * 2f) - (HolyRainRng - 1.5f);
 				float posZ = UnityEngine.Random.Range(0f, (HolyRainRng - 1.5f) * 2f) - (HolyRainRng - 1.5f);
-				Instantiate(A_HolyRainBall, new Vector3(_holyRainPos.x + pos, 12f, _holyRainPos.z + posZ), A_HolyRainBall.transform.rotation);
+				Instantiate(A_HolyRainBall, new Vector3(_holyRainPos.x + posX, 12f, _holyRainPos.z + posZ), A_HolyRainBall.transform.rotation);
 			}
 			yield return new WaitForSeconds(delayTime);
 			foreach (GameObject enemy in GameScene.ArrEnemy)
@@ -165,8 +165,8 @@ public class SkillAlienAngel : Skill
 		Transform fx = _Player.Find("A_DivineHeal(Clone)");
 		if (fx)
 			Destroy(fx.gameObject);
-		GameObject tObj = (GameObject)Instantiate(A_DivineHeal, _Player.position, _Player.rotation);
-		tObj.transform.parent = _Player;
+		GameObject heal = (GameObject)Instantiate(A_DivineHeal, _Player.position, _Player.rotation);
+		heal.transform.parent = _Player;
 		_PlayerCtr.SetHeal(DivineHealDmg);
 	}
 	#endregion

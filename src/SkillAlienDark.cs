@@ -235,8 +235,8 @@ public class SkillAlienDark : Skill
 	public void drainSoul()
 	{
 		drainSoulStop();
-		Transform obj = (Instantiate(K_DrainSoul, _Player.position, Quaternion.identity) as GameObject).transform;
-		obj.parent = _Player;
+		Transform drain = (Instantiate(K_DrainSoul, _Player.position, Quaternion.identity) as GameObject).transform;
+		drain.parent = _Player;
 		StartCoroutine("drainSoulStart", DrainSoulDur);
 	}
 	IEnumerator drainSoulStart(float delayTime)
@@ -250,8 +250,8 @@ public class SkillAlienDark : Skill
 	{
 		StopCoroutine("drainSoulStart");
 		Skill.SpecialSoulDk = 0;
-		GameObject obj = GameObject.Find("K_DrainSoul(Clone)");
-		if(obj)
-			Destroy(obj);
+		GameObject drain = GameObject.Find("K_DrainSoul(Clone)");
+		if(drain)
+			Destroy(drain);
 	}
 }

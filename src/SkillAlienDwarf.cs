@@ -114,8 +114,8 @@ public class SkillAlienDwarf : Skill
 	#region  아바타
 	void avatar()
 	{
-		GameObject tObj = (GameObject)Instantiate(D_AvatarBam, _Player.position, Quaternion.identity);
-		tObj.transform.parent = _Player;
+		GameObject bam = (GameObject)Instantiate(D_AvatarBam, _Player.position, Quaternion.identity);
+		bam.transform.parent = _Player;
 		// Recasting restarts the full duration instead of running two timers.
 		StopCoroutine("avatarStart");
 		StartCoroutine("avatarStart", AvatarDur);
@@ -261,11 +261,11 @@ public class SkillAlienDwarf : Skill
 	void leapStunStop()
 	{
 		leapStunEnd();
-		foreach (GameObject tEnemy in GameScene.ArrEnemy)
+		foreach (GameObject enemy in GameScene.ArrEnemy)
 		{
-			EnemyControl ec = (EnemyControl)tEnemy.GetComponent("EnemyControl");
-			if (ec)
-				ec.CrowdStop();
+			EnemyControl enemyCtl = (EnemyControl)enemy.GetComponent("EnemyControl");
+			if (enemyCtl)
+				enemyCtl.CrowdStop();
 		}
 	}
 	#endregion

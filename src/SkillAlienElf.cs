@@ -119,7 +119,7 @@ public class SkillAlienElf : Skill
      */
     IEnumerator archonStart(float delayTime)
     {
-        _PlayerCtr.SetCoolDownNone(true, this.gameObject.name, 0, -1);
+        _PlayerCtr.SetCoolDownNone(true, gameObject.name, 0, -1);
 
         // 0.33 makes the rate of fire about three times faster; archonStop restores 1.
         _PlayerCtr.SetAttackSpeed(0.33f);		// 3배
@@ -256,7 +256,7 @@ public class SkillAlienElf : Skill
         // Y is fixed at -0.5 so the body sits at ground level whatever the player's height.
         _arcaneBlastPos = new Vector3(_Player.position.x, -0.5f, _Player.position.z);
         _arcaneBody = (Instantiate(E_ArcaneBlast, _arcaneBlastPos, _Player.rotation) as GameObject).transform;
-        CameraControl cam = (CameraControl)GameObject.Find("CameraPivot").GetComponent<CameraControl>();
+        CameraControl cam = GameObject.Find("CameraPivot").GetComponent<CameraControl>();
         // The camera follows the blast body until arcaneBlastStop hands it back to the player.
         cam.FollowTarget = _arcaneBody;
         
@@ -274,7 +274,7 @@ public class SkillAlienElf : Skill
         IsAttackStop = true;	// 자동 공격 못함.
         IsSneak = true;			// 은폐
 
-        _PlayerCtr.SetCoolDownNone(true, this.gameObject.name, 1, 2);
+        _PlayerCtr.SetCoolDownNone(true, gameObject.name, 1, 2);
 
         PreBody1.gameObject.SetActive(false);
         PreBody2.gameObject.SetActive(false);
@@ -329,7 +329,7 @@ public class SkillAlienElf : Skill
         PreBody2.gameObject.SetActive(true);
         PreShadow.gameObject.SetActive(true);
 
-        CameraControl cam = (CameraControl)GameObject.Find("CameraPivot").GetComponent<CameraControl>();
+        CameraControl cam = GameObject.Find("CameraPivot").GetComponent<CameraControl>();
         cam.FollowTarget = _Player;
 
         if (_arcaneBody) Destroy(_arcaneBody.gameObject);
@@ -384,34 +384,34 @@ public class SkillAlienElf : Skill
     {
         // Starts from a random index and walks the list, wrapping round, until it gets back to the
         // start.
-        int r = Random.Range(0, GameScene.ArrEnemy.Count);
-        int check = r;
+        int start = Random.Range(0, GameScene.ArrEnemy.Count);
+        int index = start;
         // Offsets of ±0.55 come from index parity so the burst lands beside the target rather than
         // on it.
-        float gab1 = (r % 2 == 0) ? 0.55f : -0.55f;
+        float offsetX = (start % 2 == 0) ? 0.55f : -0.55f;
 
         while (true)
         {
             // 무작위 타겟 선정
-            GameObject enemy = GameScene.ArrEnemy[check];
+            GameObject enemy = GameScene.ArrEnemy[index];
             EnemyControl enemyCtl = (EnemyControl)enemy.GetComponent("EnemyControl");
             if (enemyCtl)
             {
                 Vector3 position = enemy.transform.position;
                 if (position.y < 5f)
                 {
-                    float gab2 = (check % 2 == 0) ? 0.55f : -0.55f;
-                    _arcaneBody.position = new Vector3(position.x + gab1, -0.5f, position.z + gab2);
+                    float offsetZ = (index % 2 == 0) ? 0.55f : -0.55f;
+                    _arcaneBody.position = new Vector3(position.x + offsetX, -0.5f, position.z + offsetZ);
                     arcaneBlastDmg();
                     return true;
                 }
             }
 
-            check++;
-            if (check == GameScene.ArrEnemy.Count) check = 0;
+            index++;
+            if (index == GameScene.ArrEnemy.Count) index = 0;
 
             // 전체 적을 다 체크함. checkEnemy()가 true이기 때문에, checkArcaneBlast() == false는 발생할 수 없음.
-            if (r == check)
+            if (start == index)
             {
                 print("checkEnemy() must be true! but is it no target? then this is bug! check again here!");
                 return false;

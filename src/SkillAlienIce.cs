@@ -89,18 +89,18 @@ public class SkillAlienIce : Skill {
 	
 	void coldWaveStart() 
 	{
-		bool check = false;
+		bool anyHit = false;
 		foreach (GameObject enemy in GameScene.ArrEnemy)
 		{
 			EnemyControl enemyCtl = (EnemyControl)enemy.GetComponent("EnemyControl");
 			if ((enemyCtl) && (Vector3.Distance(_Player.position, enemy.transform.position) < ColdWaveRng))
 			{
-				check = true;
+				anyHit = true;
 				enemyCtl.SetCrowd(I_ColdWaveIce, ColdWaveDur, ColdWaveAddDmg);
 			}
 		}
 		
-		if (check) GameSound.Play(GameSound.eType.freezing);
+		if (anyHit) GameSound.Play(GameSound.eType.freezing);
 	}
 	
 	void coldWaveStop() 
@@ -138,8 +138,8 @@ public class SkillAlienIce : Skill {
 		{
 			// Takes one random offset in ±(BlizzardRng-1) for both x and z, so balls fall along a
 			// diagonal line.
-			float pos = Random.Range(0f, (BlizzardRng - 1) * 2) - (BlizzardRng - 1);
-			Instantiate(I_BlizzardBall, new Vector3(_blizzardPos.x + pos, 12f, _blizzardPos.z + pos), I_BlizzardBall.transform.rotation);
+			float offset = Random.Range(0f, (BlizzardRng - 1) * 2) - (BlizzardRng - 1);
+			Instantiate(I_BlizzardBall, new Vector3(_blizzardPos.x + offset, 12f, _blizzardPos.z + offset), I_BlizzardBall.transform.rotation);
 			yield return new WaitForSeconds(delayTime);
 		}
 	}
@@ -149,7 +149,7 @@ public class SkillAlienIce : Skill {
 		int count = (int)(BlizzardDur / delayTime);
 		// E.g. 3 s at 0.5 s gives 6 ticks, each BlizzardDmg/6; each hit renews a 0.3 speed slow
 		// for the full duration.
-		float dmg = BlizzardDmg / (float)count;
+		float dmg = BlizzardDmg / count;
 		
 		for (int n = 0; n < count; n++)
 		{
@@ -190,7 +190,7 @@ public class SkillAlienIce : Skill {
 	{
 		_iceblockPos = _Player.position;
 		
-		CameraControl cam = (CameraControl)GameObject.Find("CameraPivot").GetComponent<CameraControl>();
+		CameraControl cam = GameObject.Find("CameraPivot").GetComponent<CameraControl>();
 		cam.PlayWave(1.4f);
 		
 		StartCoroutine("iceBlockStart", 0.2f);

@@ -97,8 +97,8 @@ public class SkillAlienMono : Skill
     {
         eyeBotStop();
 
-        Transform test = ((GameObject)Instantiate(WBSource.GetFx(WBSource.eFxs.flare), _Player.position, Quaternion.identity)).transform;
-        test.parent = _Player;
+        Transform flare = ((GameObject)Instantiate(WBSource.GetFx(WBSource.eFxs.flare), _Player.position, Quaternion.identity)).transform;
+        flare.parent = _Player;
 
         _eyeBot = ((GameObject)Instantiate(M_EyeBot, _Player.position, _Player.rotation)).transform;
         _eyeBot.parent = _Player;
@@ -214,47 +214,47 @@ public class SkillAlienMono : Skill
             float deg = 360 / 5 * i;
             float rad = deg * Mathf.Deg2Rad;
 
-            int num = 0;
+            int slot = 0;
             // The points are generated at 0, 72, 144, 216 and 288 degrees and stored so that
             // visiting slots 0 to 4 in order skips every other vertex. This traces a pentagram.
             switch (i)
             {
                 case 0:
-                    num = 3;
+                    slot = 3;
                     break;
                 case 1:
-                    num = 0;
+                    slot = 0;
                     break;
                 case 2:
-                    num = 2;
+                    slot = 2;
                     break;
                 case 3:
-                    num = 4;
+                    slot = 4;
                     break;
                 case 4:
-                    num = 1;
+                    slot = 1;
                     break;
             }
-            movePos[num] = new Vector3(Mathf.Sin(rad) * 4.5f + _frisbeePos.x, _frisbeePos.y, Mathf.Cos(rad) * 4.5f + _frisbeePos.z);
+            movePos[slot] = new Vector3(Mathf.Sin(rad) * 4.5f + _frisbeePos.x, _frisbeePos.y, Mathf.Cos(rad) * 4.5f + _frisbeePos.z);
         }
 
         // Seven legs: the five star points, back to point 0 to close the star, then to the
         // player's current position.
         for (int i = 0; i < 7; i++)
         {
-            int num = i;
+            int slot = i;
             if (i == 5)
             {
-                num = 0;
+                slot = 0;
             }
             else if (i == 6)
             {
-                num = 5;
+                slot = 5;
                 movePos[5] = _Player.position;
             }
             if (_frisbee)
             {
-                iTween.MoveTo(_frisbee.gameObject, iTween.Hash("position", movePos[num], "time", 0.17f, "isLocal", true, "easetype", iTween.EaseType.easeOutCirc));
+                iTween.MoveTo(_frisbee.gameObject, iTween.Hash("position", movePos[slot], "time", 0.17f, "isLocal", true, "easetype", iTween.EaseType.easeOutCirc));
             }
 
             // Damage is dealt on legs 0, 2, 4 and 6, so four hits each of FrisbeeDmg/4 sum to

@@ -70,14 +70,14 @@ public class SkillAlienRobo : Skill
 		_bodyPos[6] = new Vector3(0f, 0f, 0f);
 		
 		// alienrobo
-		B_FireBoom = (GameObject)getResource("Ability/F_ImmolationBoom", WBSource.eFxs.max);
-		B_Former = (GameObject)getResource("Ability/B_Former", WBSource.eFxs.max);
-		B_FormerGun = (GameObject)getResource("Ability/B_FormerGun", WBSource.eFxs.max);
-		B_FormerBoom = (GameObject)getResource("Ability/B_FormerBoom", WBSource.eFxs.max);
-		B_OilBreath = (GameObject)getResource("Ability/B_OilBreath", WBSource.eFxs.max);
-		B_OilBreathFloor = (GameObject)getResource("Ability/B_OilBreathFloor", WBSource.eFxs.max);
-		B_OilBreathFire = (GameObject)getResource("Ability/B_OilBreathFire", WBSource.eFxs.max);
-		B_Rocket = (GameObject)getResource("Ability/B_Rocket", WBSource.eFxs.max);
+		B_FireBoom = getResource("Ability/F_ImmolationBoom", WBSource.eFxs.max);
+		B_Former = getResource("Ability/B_Former", WBSource.eFxs.max);
+		B_FormerGun = getResource("Ability/B_FormerGun", WBSource.eFxs.max);
+		B_FormerBoom = getResource("Ability/B_FormerBoom", WBSource.eFxs.max);
+		B_OilBreath = getResource("Ability/B_OilBreath", WBSource.eFxs.max);
+		B_OilBreathFloor = getResource("Ability/B_OilBreathFloor", WBSource.eFxs.max);
+		B_OilBreathFire = getResource("Ability/B_OilBreathFire", WBSource.eFxs.max);
+		B_Rocket = getResource("Ability/B_Rocket", WBSource.eFxs.max);
 	}
 	
 	private void LateUpdate()
@@ -86,18 +86,16 @@ public class SkillAlienRobo : Skill
 		// spawned body and guns on the player after movement for this frame.
 		if (_newBody && _newGuns && Time.timeScale > 0f)
 		{
-			float x = 0f;
-			float z = 0f;
-			x = moveJoystick.localPosition.x;
-			z = moveJoystick.localPosition.y;
+			float x = moveJoystick.localPosition.x;
+			float z = moveJoystick.localPosition.y;
 			// The leader's body faces the joystick direction, with a 0.1 dead zone so small stick
 			// noise keeps the last heading; other players copy the player rotation.
 			if (_PlayerCtr.IsLeader)
 			{
-				Vector3 v = new Vector3(x, 0f, z);
-				if (v.magnitude > 0.1f)
+				Vector3 direction = new Vector3(x, 0f, z);
+				if (direction.magnitude > 0.1f)
 				{
-					_newBody.rotation = Quaternion.LookRotation(new Vector3(v.x, 0f, v.z));
+					_newBody.rotation = Quaternion.LookRotation(new Vector3(direction.x, 0f, direction.z));
 				}
 			}
 			else

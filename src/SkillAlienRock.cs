@@ -24,21 +24,21 @@ public class SkillAlienRock : Skill
 	private Transform _shieldBase;
 	private Vector3 _earthQuakePos = new Vector3();
 	private Vector3 _shockWavePos = new Vector3();
-	private int _shiedCnt = 0;
+	private int _shieldCnt = 0;
 	
 	private void Start()
 	{
 		Init();
 		
 		// alienrock
-		R_EarthQuake = (GameObject)getResource("Ability/R_EarthQuake", WBSource.eFxs.max);
+		R_EarthQuake = getResource("Ability/R_EarthQuake", WBSource.eFxs.max);
 		// The stun effect is looked up by effect type, not by path.
-		R_EarthQuakeStun = (GameObject)getResource(string.Empty, WBSource.eFxs.stun);
-		R_ShockWave = (GameObject)getResource("Ability/R_ShockWave", WBSource.eFxs.max);
-		R_ShockWaveBoom = (GameObject)getResource("Ability/R_ShockWaveBoom", WBSource.eFxs.max);
-		R_ShieldBase = (GameObject)getResource("Ability/R_ShieldBase", WBSource.eFxs.max);
-		R_Shield = (GameObject)getResource("Ability/R_Shield", WBSource.eFxs.max);
-		R_ShieldBreak = (GameObject)getResource("Ability/R_ShieldBreak", WBSource.eFxs.max);
+		R_EarthQuakeStun = getResource(string.Empty, WBSource.eFxs.stun);
+		R_ShockWave = getResource("Ability/R_ShockWave", WBSource.eFxs.max);
+		R_ShockWaveBoom = getResource("Ability/R_ShockWaveBoom", WBSource.eFxs.max);
+		R_ShieldBase = getResource("Ability/R_ShieldBase", WBSource.eFxs.max);
+		R_Shield = getResource("Ability/R_Shield", WBSource.eFxs.max);
+		R_ShieldBreak = getResource("Ability/R_ShieldBreak", WBSource.eFxs.max);
 	}
 	
 	private void LateUpdate()
@@ -196,7 +196,7 @@ public class SkillAlienRock : Skill
 	{
 		Invincible = true;
 		_shieldBase = ((GameObject)Instantiate(R_ShieldBase, _Player.position, _Player.rotation)).transform;
-		_shiedCnt = ShieldCnt;
+		_shieldCnt = ShieldCnt;
 		for (int i=0; i<ShieldCnt; i++)
 		{
 			// Even steps round the ring: with 3 shields deg is 0, 120, 240, and with 7 the step is
@@ -228,14 +228,14 @@ public class SkillAlienRock : Skill
 	{
 		// Each hit removes one shield piece, and the whole shield ends when the count reaches
 		// exactly 0.
-		_shiedCnt--;
+		_shieldCnt--;
 		Transform shield = _shieldBase.Find("R_Shield(Clone)");
 		if (shield)
 		{
 			Instantiate(R_ShieldBreak, shield.position, shield.rotation);
 			Destroy(shield.gameObject);
 		}
-		if (_shiedCnt == 0 && _shieldBase)
+		if (_shieldCnt == 0 && _shieldBase)
 		{
 			shieldStop();
 		}

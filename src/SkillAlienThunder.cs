@@ -94,7 +94,7 @@ public class SkillAlienThunder : Skill {
 				EnemyControl enemyCtl = (EnemyControl)enemy.GetComponent("EnemyControl");
 				if(enemyCtl && Vector3.Distance(_thunderBoltPos, enemy.transform.position) < ThunderBoltRng)
 				{
-					enemyCtl.SetDamage(this.Type, dmg, 0);
+					enemyCtl.SetDamage(Type, dmg, 0);
 					Instantiate(T_ThunderBoltBoom, new Vector3(enemy.transform.position.x, 2, enemy.transform.position.z),
 						enemy.transform.rotation);
 				}
@@ -110,8 +110,8 @@ public class SkillAlienThunder : Skill {
 	void lightningRing()
 	{
 		lightningRingStop();
-		GameObject skill = (GameObject)Instantiate(T_LightningRing, _Player.position, Quaternion.identity);
-		skill.transform.parent = _Player;
+		GameObject ring = (GameObject)Instantiate(T_LightningRing, _Player.position, Quaternion.identity);
+		ring.transform.parent = _Player;
 		
 		StartCoroutine("lightningRingStart", 0.2f);
 	}
@@ -159,10 +159,10 @@ public class SkillAlienThunder : Skill {
 		StopCoroutine("lightningRingStart");
 		// The ring is found by its clone name, so this lookup depends on the prefab name
 		// T_LightningRing.
-		Transform trSkill = _Player.Find("T_LightningRing(Clone)");
-		if(trSkill)
+		Transform ring = _Player.Find("T_LightningRing(Clone)");
+		if(ring)
 		{
-			Destroy(trSkill.gameObject);
+			Destroy(ring.gameObject);
 		}
 	}
 	
@@ -181,14 +181,14 @@ public class SkillAlienThunder : Skill {
 		for(int i=0; i<2; i++)
 		{
 			Instantiate(WBSource.GetFx(WBSource.eFxs.flare), botPos[i], Quaternion.identity);
-			GameObject thuderBot = (GameObject)Instantiate(T_ThunderBot, botPos[i], T_ThunderBot.transform.rotation);
+			GameObject bot = (GameObject)Instantiate(T_ThunderBot, botPos[i], T_ThunderBot.transform.rotation);
 			// Bot damage is player damage over the attack speed stat, e.g. 30 at speed 1.5 gives
 			// 20.
-			thuderBot.GetComponent<BotControl>().AttackDamage = _PlayerCtr.GetCurrentDamage()
-				/ Character.GetPlayerStat(this.Type, Character.ePlayerStats.attackSpeed);
+			bot.GetComponent<BotControl>().AttackDamage = _PlayerCtr.GetCurrentDamage()
+				/ Character.GetPlayerStat(Type, Character.ePlayerStats.attackSpeed);
 			// The bots fill slots 0 and 1 of GameScene.ArrBot. The stop routine and enemy bombs
 			// read those same two slots.
-			GameScene.ArrBot[i] = thuderBot;
+			GameScene.ArrBot[i] = bot;
 		}
 		
 		yield return new WaitForSeconds(ThunderBotDur);

@@ -61,7 +61,7 @@ public class SkillAlienWater : Skill {
 			break;
 			
 		case 2:
-			forceFiled();
+			forceField();
 			break;
 			
 		case 3:
@@ -91,8 +91,8 @@ public class SkillAlienWater : Skill {
 	}
 	IEnumerator deepSeaSpearStart(float delayTime)
 	{
-		Transform obj = ((GameObject)Instantiate(W_DeepSeaSpearBuff, _Player.position, Quaternion.identity)).transform;
-		obj.parent = _Player;
+		Transform buff = ((GameObject)Instantiate(W_DeepSeaSpearBuff, _Player.position, Quaternion.identity)).transform;
+		buff.parent = _Player;
 		// Damage is written on the W_DeepSeaSpear prefab, so every bullet spawned from BaseBullet
 		// during the buff carries the value taken at cast time.
 		W_DeepSeaSpear.GetComponent<BallPlayer>().Damage
@@ -105,19 +105,19 @@ public class SkillAlienWater : Skill {
 	{
 		StopCoroutine("deepSeaSpearStart");
 		
-		Transform trSkill = _Player.Find("W_DeepSeaSpearBuff(Clone)");
-		if(trSkill)
+		Transform buff = _Player.Find("W_DeepSeaSpearBuff(Clone)");
+		if(buff)
 		{
-			Destroy(trSkill.gameObject);
+			Destroy(buff.gameObject);
 		}
 		// This runs on every stop, including before a recast and from StopSkill, so the base
 		// ball's damage and BaseBullet are restored each time.
-		Character.GetBallType(this.Type).GetComponent<BallPlayer>().Damage
+		Character.GetBallType(Type).GetComponent<BallPlayer>().Damage
 			= _PlayerCtr.GetCurrentDamage();
-		BaseBullet = Character.GetBallType(this.Type);
+		BaseBullet = Character.GetBallType(Type);
 	}
 	
-	void forceFiled()
+	void forceField()
 	{
 		forceFieldStop();
 		StartCoroutine("forceFieldStart", ForceFieldDur);
@@ -155,10 +155,10 @@ public class SkillAlienWater : Skill {
 	{		
 		GameObject fieldHit = (GameObject)Instantiate(W_ForceFieldBoom, _Player.position, _Player.rotation);
 		fieldHit.transform.parent = _Player;
-		Transform obj = fieldHit.transform.Find("sphere");
+		Transform sphere = fieldHit.transform.Find("sphere");
 		
-		iTween.FadeTo(obj.gameObject, iTween.Hash("alpha", 0f, "time", 0.5f));
-		iTween.ScaleTo(obj.gameObject, iTween.Hash("scale", new Vector3(2.5f, 2.5f, 2.5f), "time", 0.5f));
+		iTween.FadeTo(sphere.gameObject, iTween.Hash("alpha", 0f, "time", 0.5f));
+		iTween.ScaleTo(sphere.gameObject, iTween.Hash("scale", new Vector3(2.5f, 2.5f, 2.5f), "time", 0.5f));
 		Destroy(fieldHit, 0.5f);
 	}
 	
@@ -198,7 +198,7 @@ public class SkillAlienWater : Skill {
 				EnemyControl enemyCtl = (EnemyControl)enemy.GetComponent("EnemyControl");
 				if(enemyCtl && Vector3.Distance(_whaleAttackPos, enemy.transform.position) < WhaleAttackRng)
 				{
-					enemyCtl.SetDamage(this.Type, dmg, 0);
+					enemyCtl.SetDamage(Type, dmg, 0);
 					Instantiate(W_WaterBoom, new Vector3(enemy.transform.position.x, 2, enemy.transform.position.z),
 						enemy.transform.rotation);
 				}
