@@ -1438,7 +1438,7 @@ public class GameScene : MonoBehaviour {
 				if (WBData.ShopItem[1] > 0) {
 					WBData.ShopItem[1]--;
 					WBData.ShopItemSave();
-					PlayerCtr.SetHeal(WBLanguage.UI_FLASH_TIME);
+					PlayerCtr.SetHeal(WBLanguage.HP_POTION_TIME);
 					GameObject.Find("UI Root (2D)/Camera/Panel/AnchorBottomRight/BTN_Hp").collider.enabled = false;
 				}
 			}

@@ -733,7 +733,7 @@ public class PlayerControl : CharacterControl
 		_criticalDmg = damage;
 	}
 
-	// Power % on the kit's damage and duration values; the distance has no use in this version (the
+	// Power % on the kit's damage and duration values; the distance has no use (the
 	// lobby reads it as unused too).
 	public void UpgradeByItem(int upgrade, int distance)
 	{

@@ -14,7 +14,7 @@ public static class WBLanguage
 	// Battle drop bases, set by SetGame: [0] gold-drop %, [1] item-drop % (out of a 0..99 roll).
 	public static int[] GI_UTILITY0;
 	// Seconds of life (HP is time) the HP potion gives back.
-	public const float UI_FLASH_TIME = 30f;
+	public const float HP_POTION_TIME = 30f;
 	
 	public static void Init()
 	{
