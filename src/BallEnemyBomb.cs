@@ -21,7 +21,7 @@ public class BallEnemyBomb : BallEnemy {
 	{
 		base.Start();
 
-		_thisTransform = base.transform;
+		_thisTransform = transform;
 		_thisPos = _thisTransform.position;
 		_distance = Vector2.Distance(new Vector2(_thisPos.x, _thisPos.z), 
 			new Vector2(Target.position.x, Target.position.z));
